@@ -1,0 +1,11 @@
+namespace Scripts {
+	/// <summary>
+	/// Resetable.
+	/// </summary>
+	public interface IResetable {
+		/// <summary>
+		/// Reset this instance.
+		/// </summary>
+		void Reset();
+	}
+}
