@@ -1,4 +1,3 @@
-using Scripts.Pools;
 using UnityEngine;
 
 namespace Scripts.Level

@@ -140,7 +140,7 @@ namespace Scripts.Level
             if (IsFinished)
             {
                 // Wait a little.
-                yield return new WaitForSeconds(0.1f);
+                yield return new WaitForSeconds(ShowResultsDelay);
 
                 // Play win audio.
                 WinAudio.Play();
@@ -170,7 +170,7 @@ namespace Scripts.Level
         {
 
             // Wait a little.
-            yield return new WaitForSeconds(0.1f);
+            yield return new WaitForSeconds(ShowResultsDelay);
 
             // Check for level completion.
             if (IsFinished)

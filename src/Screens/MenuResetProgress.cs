@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Scripts.Audio;
-using Scripts.ExtensionMethods;
 using Scripts.Level;
 using Scripts.Menu;
 using UnityEngine;

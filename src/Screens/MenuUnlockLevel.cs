@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using DG.Tweening;
-
 using Scripts.Data.Level;
 
 namespace Scripts.Screens {

@@ -1,4 +1,3 @@
-using Scripts.GameControllers;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,3 @@
-using Scripts.GameControllers;
 using System.Collections.Generic;
 
 namespace Scripts.Data.User

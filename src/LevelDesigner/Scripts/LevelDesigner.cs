@@ -500,9 +500,9 @@ namespace LevelDesigner.Scripts
                 CanRedirect = true
             };
 
-            // Loaded without number labels and keeping invisible tiles, so the designer can edit
-            // every cell.
-            LevelLoader.Load(level, () => LevelLoaded(), labelLevelNumber: false, removeInvisibleTiles: false);
+            // Loaded with the level's own columns and without placeholders, which LevelLoaded adds
+            // itself, so the designer can edit every cell.
+            LevelLoader.Load(level, () => LevelLoaded(), loadPlaceholders: false, adjustColumnsToScreen: false);
         }
 
         private void LoadLevel(string path, Action callback = null)
@@ -520,8 +520,9 @@ namespace LevelDesigner.Scripts
             MaxScoreInput.text = level.MaxScore.ToString();
 
             // The callback runs only after LevelLoader finishes and the colour sources and
-            // placeholders are set up.
-            LevelLoader.Load(level, () => LevelLoaded(callback), labelLevelNumber: false, removeInvisibleTiles: false);
+            // placeholders are set up. The level keeps its own columns, and LevelLoaded adds the
+            // placeholders.
+            LevelLoader.Load(level, () => LevelLoaded(callback), loadPlaceholders: false, adjustColumnsToScreen: false);
         }
 
         private void LevelLoaded(Action callback = null)
@@ -700,7 +701,7 @@ namespace LevelDesigner.Scripts
 
         private IEnumerator LoadAndSaveAllLevels()
         {
-            var gameData = GameData.Load(@"Assets\Resources\GameData.json");
+            var gameData = GameData.Load("Assets/Resources/GameData.json");
 
             // Visits chapters 1 to ChapterCount and levels 1 to 9 in each; files that do not exist
             // are skipped.
@@ -708,7 +709,7 @@ namespace LevelDesigner.Scripts
             {
                 for (var level = 1; level <= 9; level++)
                 {
-                    var path = @"Assets\Resources\Levels\Chapter" + chapter + @"\Level" + level + ".json";
+                    var path = "Assets/Resources/Levels/Chapter" + chapter + "/Level" + level + ".json";
                     if (File.Exists(path))
                     {
                         var finished = false;
@@ -745,14 +746,14 @@ namespace LevelDesigner.Scripts
 
             yield return new WaitForEndOfFrame();
 
-            if (!Directory.Exists(@"..\LevelScreenshots\"))
+            if (!Directory.Exists("LevelScreenshots/"))
             {
-                    Directory.CreateDirectory(@"..\LevelScreenshots\");
+                    Directory.CreateDirectory("LevelScreenshots/");
             }
 
             // Chapter is padded to three digits, e.g. chapter 7 level 3 gives "CH007-L3.png";
             // level is not padded.
-            var path = @"LevelScreenshots\CH" + number.Chapter.ToString().PadLeft(3, '0') + "-L" + number.Level + ".png";
+            var path = "LevelScreenshots/CH" + number.Chapter.ToString().PadLeft(3, '0') + "-L" + number.Level + ".png";
             TakeCroppedScreenshot(path);
 
             yield return new WaitForEndOfFrame();
@@ -762,7 +763,7 @@ namespace LevelDesigner.Scripts
             // Waits half a second after loading the solved state before the second capture.
             yield return new WaitForSeconds(.5f);
 
-            var pathF = @"LevelScreenshots\CH" + number.Chapter.ToString().PadLeft(3, '0') + "-L" + number.Level + "-Final.png";
+            var pathF = "LevelScreenshots/CH" + number.Chapter.ToString().PadLeft(3, '0') + "-L" + number.Level + "-Final.png";
             TakeCroppedScreenshot(pathF);
             
             yield return new WaitForEndOfFrame();

@@ -1,0 +1,44 @@
+using System;
+using Scripts.Helpers;
+using UnityEngine;
+
+namespace Scripts.Effects
+{
+    /// <summary>
+    /// Fades the alpha of its object's SpriteRenderer.
+    /// </summary>
+    public class AnimateSpriteAlpha : Animate<float>
+    {
+        private SpriteRenderer _renderer;
+
+        protected SpriteRenderer Renderer { get { return _renderer ?? (_renderer = GetComponent<SpriteRenderer>()); } }
+
+        public static void StopAll(GameObject go)
+        {
+            StopAll<AnimateSpriteAlpha>(go);
+        }
+
+        /// <summary>
+        /// Fades from one alpha to another; stopOthers first stops the object's running fades.
+        /// </summary>
+        public static AnimateSpriteAlpha Start(GameObject go, float from, float to, Interpolate.EaseType easeType, float time, Action callback, bool stopOthers)
+        {
+            if (stopOthers)
+            {
+                StopAll(go);
+            }
+            var animation = go.AddComponent<AnimateSpriteAlpha>();
+            animation.From = from;
+            animation.To = to;
+            animation.EaseType = easeType;
+            animation.Time = time;
+            animation.Callback = callback;
+            return animation;
+        }
+
+        protected override void Apply(float from, float to, float t)
+        {
+            Renderer.SetAlpha(from + (to - from) * t);
+        }
+    }
+}

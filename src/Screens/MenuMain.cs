@@ -1,0 +1,68 @@
+using Scripts.Level;
+using Scripts.Menu;
+using UnityEngine;
+
+namespace Scripts.Screens
+{
+    /// <summary>
+    /// First menu screen: the main button plays (the tutorial first when it is due) and the
+    /// settings button opens the settings.
+    /// </summary>
+    public class MenuMain : GameScreen
+    {
+        public MainButton MainButton;
+        public Logo Logo;
+        public Lines Lines;
+        public Sprite Icon;
+
+        public override GameScreenGroup Group
+        {
+            get { return GameScreenGroup.Menu; }
+        }
+
+        public override void Enter()
+        {
+            base.Enter();
+            gameObject.SetActive(true);
+
+            Logo.SlideIn();
+            Lines.SlideDown();
+            MainButton.SlideDown();
+            MainButton.Button.Enable();
+            MainButton.Button.SetIcon(Icon);
+            // The main button is shared by the menu screens, so it plays only while this one is
+            // current.
+            MainButton.Button.Click += Play;
+        }
+
+        public override void Exit()
+        {
+            MainButton.Button.Click -= Play;
+            base.Exit();
+            gameObject.SetActive(false);
+        }
+
+        public override void Back()
+        {
+            Application.Quit();
+        }
+
+        protected void Awake()
+        {
+            transform.Find("SettingsButton").GetComponent<Button>().Click += () => Game.Navigation.Navigate<MenuSettings>();
+        }
+
+        private void Play()
+        {
+            if (!Game.PlayerData.ShowTutorial)
+            {
+                Game.Navigation.Navigate<MenuChapter>();
+                return;
+            }
+
+            // The tutorial is played first; the first level follows it.
+            Game.Navigation.Navigate<MenuEmpty>();
+            Game.LevelLoader.Load(Game.GameData.GetLevelData(LevelNumber.Tutorial), () => Game.Navigation.Navigate<LevelMain>(), new LevelNumber(1, 1), false, true);
+        }
+    }
+}
