@@ -45,7 +45,7 @@ namespace Player
                     Tap(new Vector3(n[0], n[1]));
                     break;
                 case "tap" when words.Length == 2:
-                    var seen = Look().FirstOrDefault(x => string.Equals(x.Object.name, words[1], StringComparison.OrdinalIgnoreCase));
+                    var seen = Look().FirstOrDefault(x => Named(x.Object.transform, words[1]) || Named(x.Object.transform.parent, words[1]));
                     if (seen == null) { return "nothing named " + words[1] + " is visible"; }
                     Tap(seen.Screen);
                     break;
@@ -58,7 +58,7 @@ namespace Player
                     break;
                 case "wait" when Numbers(1) && n[0] >= 0:
                     Frames((int)Math.Ceiling(n[0] / FrameTime - 0.001f));
-                    break;
+                    return "";
                 case "look" when words.Length == 1:
                     return Print();
                 case "quit" when words.Length == 1:
@@ -70,6 +70,8 @@ namespace Player
             Frames(SettleFrames);
             return "";
         }
+
+        private static bool Named(Transform t, string name) => t != null && string.Equals(t.name, name, StringComparison.OrdinalIgnoreCase);
 
         public void Tap(Vector3 position)
         {
@@ -120,9 +122,7 @@ namespace Player
                     var r = o.GetComponent<SpriteRenderer>();
                     if (r == null || !r.enabled || r.sprite == null || ((Color32)r.color).a == 0) { continue; }
                     var p = camera.WorldToScreenPoint(o.transform.position);
-                    var rect = camera.rect;
-                    if (p.z >= 0 && p.x >= rect.x * Screen.width && p.x <= rect.xMax * Screen.width
-                        && p.y >= rect.y * Screen.height && p.y <= rect.yMax * Screen.height)
+                    if (p.z >= 0 && camera.pixelRect.Contains(p))
                     {
                         yield return new Seen { Object = o, Screen = p, Renderer = r };
                     }

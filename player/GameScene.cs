@@ -92,7 +92,10 @@ namespace Player
             MakeConfirm(unlock.BackgroundOverlay.transform, "UnlockQuestion");
 
             MakeBuy<MenuBuy>(root, 0);
-            MakeScreen<MenuEmpty>(root, 0);
+            var empty = MakeScreen<MenuEmpty>(root, 0);
+            empty.MainButton = mainButton;
+            empty.Logo = logo;
+            empty.Lines = lines;
 
             var place = 0;
             var levelMain = MakeScreen<LevelMain>(root, ++place, true);

@@ -1,12 +1,11 @@
 // Stand-in for the Standard Assets blur image effect: it only holds its settings.
 using UnityEngine;
 
-namespace UnityStandardAssets.ImageEffects
+namespace UnityStandardAssets.ImageEffects;
+
+public class BlurOptimized : MonoBehaviour
 {
-    public class BlurOptimized : MonoBehaviour
-    {
-        public int downsample = 1;
-        public float blurSize = 3;
-        public int blurIterations = 2;
-    }
+    public int downsample = 1;
+    public float blurSize = 3;
+    public int blurIterations = 2;
 }

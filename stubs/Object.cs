@@ -6,137 +6,140 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class Object
 {
-    public class Object
+    [NonSerialized] private string _name;
+    [NonSerialized] internal bool destroyed;
+
+    public virtual string name { get => _name; set => _name = value; }
+
+    public static bool operator ==(Object a, Object b)
     {
-        [NonSerialized] private string _name;
-        [NonSerialized] internal bool destroyed;
+        bool an = a is null || a.destroyed, bn = b is null || b.destroyed;
+        return an || bn ? an && bn : ReferenceEquals(a, b);
+    }
+    public static bool operator !=(Object a, Object b) => !(a == b);
+    public static implicit operator bool(Object o) => o != null;
+    public override bool Equals(object o) => (o is null || o is Object) && this == (Object)o;
+    public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
+    public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        public virtual string name { get => _name; set => _name = value; }
+    public static Object Instantiate(Object original) => Clone.Run(original, null, null);
+    public static Object Instantiate(Object original, Transform parent) => Clone.Run(original, parent, null);
+    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone.Run(original, null, (position, rotation));
+    public static T Instantiate<T>(T original) where T : Object => (T)Clone.Run(original, null, null);
+    public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone.Run(original, parent, null);
+    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone.Run(original, null, (position, rotation));
 
-        public static bool operator ==(Object a, Object b)
+    /// <summary>Destroys at once (Unity waits for the end of the frame): components get OnDisable, objects leave the scene.</summary>
+    public static void Destroy(Object obj)
+    {
+        if (obj == null) return;
+        if (obj is GameObject go) go.DestroyTree();
+        else if (obj is Component c) { if (!(c is Transform)) c.gameObject.RemoveComponent(c); }
+        else obj.destroyed = true;
+    }
+}
+
+/// <summary>
+/// Deep clone of a game object tree: each component a new instance (its constructor runs) with its serialized fields
+/// copied; references into the tree point at the clones, other Objects are shared, [Serializable] objects are cloned.
+/// </summary>
+internal static class Clone
+{
+    private static readonly object Skip = new object();
+
+    internal static Object Run(Object original, Transform parent, (Vector3, Quaternion)? place)
+    {
+        var srcRoot = original as GameObject ?? (original as Component)?.gameObject;
+        if (srcRoot == null) throw new ArgumentException("The Object you want to instantiate is null or not a GameObject or Component.");
+        var map = new Dictionary<Object, Object>();
+        var pairs = new List<(Component, Component)>();
+        var root = Tree(srcRoot, map, pairs, true);
+        root.name = srcRoot.name + "(Clone)";
+        foreach (var (s, d) in pairs) CopyFields(s, d, map);
+        root.transform.SetParent(parent, false);
+        if (parent == null)
         {
-            bool an = a is null || a.destroyed, bn = b is null || b.destroyed;
-            return an || bn ? an && bn : ReferenceEquals(a, b);
+            var (position, rotation) = place ?? (srcRoot.transform.position, srcRoot.transform.rotation);
+            root.transform.position = position;
+            root.transform.rotation = rotation;
         }
-        public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => o != null;
-        public override bool Equals(object o) => (o is null || o is Object) && this == (Object)o;
-        public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
-        public override string ToString() => name + " (" + GetType().FullName + ")";
+        if (srcRoot.activeSelf) root.SetActive(true);
+        return map[original];
+    }
 
-        public static Object Instantiate(Object original) => Clone.Run(original, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Clone.Run(original, parent, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone.Run(original, null, (position, rotation));
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone.Run(original, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone.Run(original, parent, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone.Run(original, null, (position, rotation));
-
-        /// <summary>Destroys at once (Unity waits for the end of the frame): components get OnDisable, objects leave the scene.</summary>
-        public static void Destroy(Object obj)
+    private static GameObject Tree(GameObject src, Dictionary<Object, Object> map, List<(Component, Component)> pairs, bool root)
+    {
+        // The root stays inactive and out of the scene until every field is copied.
+        var go = new GameObject(src.name, src.transform.GetType(), !root && src.activeSelf) { tag = src.tag, layer = src.layer };
+        map[src] = go;
+        foreach (var c in src.components)
         {
-            if (obj == null) return;
-            if (obj is GameObject go) go.DestroyTree();
-            else if (obj is Transform) Debug.LogError("Can't destroy Transform component of '" + obj.name + "'.");
-            else if (obj is Component c) c.gameObject.RemoveComponent(c);
-            else obj.destroyed = true;
+            var d = c is Transform ? go.transform : (Component)Activator.CreateInstance(c.GetType(), true);
+            if (!(c is Transform)) go.Attach(d);
+            map[c] = d;
+            pairs.Add((c, d));
+        }
+        foreach (var child in src.transform.children) Tree(child.gameObject, map, pairs, false).transform.Link(go.transform);
+        return go;
+    }
+
+    /// <summary>Copies the serialized fields: all of the stand-in's own types, only public or [SerializeField] ones of game types.</summary>
+    internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
+    {
+        for (var t = src.GetType(); t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+        {
+            bool builtin = t.Assembly == typeof(Object).Assembly;
+            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute))) continue;
+                if (!builtin && !f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
+                var v = Value(f.GetValue(src), map);
+                if (v != Skip) f.SetValue(dst, v);
+            }
         }
     }
 
-    /// <summary>Deep clone of a game object tree: see the README ("Instantiate").</summary>
-    internal static class Clone
+    private static object Value(object v, Dictionary<Object, Object> map)
     {
-        private static readonly object Skip = new object();
-
-        internal static Object Run(Object original, Transform parent, (Vector3, Quaternion)? place)
+        switch (v)
         {
-            var srcRoot = original as GameObject ?? (original as Component)?.gameObject;
-            if (srcRoot == null) throw new ArgumentException("The Object you want to instantiate is null or not a GameObject or Component.");
-            var map = new Dictionary<Object, Object>();
-            var pairs = new List<(Component, Component)>();
-            var root = Tree(srcRoot, map, pairs, true);
-            root.name = srcRoot.name + "(Clone)";
-            foreach (var (s, d) in pairs) CopyFields(s, d, map);
-            root.transform.SetParent(parent, false);
-            if (place != null) { root.transform.position = place.Value.Item1; root.transform.rotation = place.Value.Item2; }
-            if (srcRoot.activeSelf) root.SetActive(true);
-            return map[original];
+            case null: return null;
+            case Object o: return map.TryGetValue(o, out var c) ? c : o;
+            case string _: return v;
+            case Delegate _: return Skip;
+            case Array a:
+                var arr = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
+                for (int i = 0; i < a.Length; i++) { var e = Value(a.GetValue(i), map); if (e != Skip) arr.SetValue(e, i); }
+                return arr;
         }
-
-        private static GameObject Tree(GameObject src, Dictionary<Object, Object> map, List<(Component, Component)> pairs, bool root)
+        var type = v.GetType();
+        if (type.IsValueType) return v;
+        if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
         {
-            // The root stays inactive and out of the scene until every field is copied.
-            var go = new GameObject(src.name, src.transform.GetType(), !root && src.activeSelf) { tag = src.tag, layer = src.layer };
-            map[src] = go;
-            foreach (var c in src.components)
-            {
-                var d = c is Transform ? go.transform : (Component)Activator.CreateInstance(c.GetType(), true);
-                if (!(c is Transform)) go.Attach(d);
-                map[c] = d;
-                pairs.Add((c, d));
-            }
-            foreach (var child in src.transform.children) Tree(child.gameObject, map, pairs, false).transform.Link(go.transform);
-            return go;
+            var list = (IList)Activator.CreateInstance(type);
+            foreach (var e in (IList)v) { var x = Value(e, map); if (x != Skip) list.Add(x); }
+            return list;
         }
-
-        /// <summary>Copies the serialized fields: all of the stand-in's own types, only public or [SerializeField] ones of game types.</summary>
-        internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
-        {
-            for (var t = src.GetType(); t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
-            {
-                bool builtin = t.Assembly == typeof(Object).Assembly;
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute))) continue;
-                    if (!builtin && !f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
-                    var v = Value(f.GetValue(src), map);
-                    if (v != Skip) f.SetValue(dst, v);
-                }
-            }
-        }
-
-        private static object Value(object v, Dictionary<Object, Object> map)
-        {
-            switch (v)
-            {
-                case null: return null;
-                case Object o: return map.TryGetValue(o, out var c) ? c : o;
-                case string _: return v;
-                case Delegate _: return Skip;
-                case Array a:
-                    var arr = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
-                    for (int i = 0; i < a.Length; i++) { var e = Value(a.GetValue(i), map); if (e != Skip) arr.SetValue(e, i); }
-                    return arr;
-            }
-            var type = v.GetType();
-            if (type.IsValueType) return v;
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                var list = (IList)Activator.CreateInstance(type);
-                foreach (var e in (IList)v) { var x = Value(e, map); if (x != Skip) list.Add(x); }
-                return list;
-            }
-            if (!type.IsDefined(typeof(SerializableAttribute), false) || type.Namespace?.StartsWith("System") == true) return Skip;
-            var copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
-                ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
-            CopyFields(v, copy, map);
-            return copy;
-        }
+        if (!type.IsDefined(typeof(SerializableAttribute), false) || type.Namespace?.StartsWith("System") == true) return Skip;
+        var copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+            ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
+        CopyFields(v, copy, map);
+        return copy;
     }
+}
 
-    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 
-    /// <summary>Log lines go to standard error, so they never mix with what the player prints.</summary>
-    public static class Debug
-    {
-        public static void Log(object message) => Console.Error.WriteLine(message);
-        public static void LogWarning(object message) => Console.Error.WriteLine("warning: " + message);
-        public static void LogError(object message) => Console.Error.WriteLine("error: " + message);
-        public static void LogException(Exception e) => Console.Error.WriteLine("exception: " + e);
-    }
+/// <summary>Log lines go to standard error, so they never mix with what the player prints.</summary>
+public static class Debug
+{
+    public static void Log(object message) => Console.Error.WriteLine(message);
+    public static void LogWarning(object message) => Console.Error.WriteLine("warning: " + message);
+    public static void LogError(object message) => Console.Error.WriteLine("error: " + message);
+    public static void LogException(Exception e) => Console.Error.WriteLine("exception: " + e);
 }

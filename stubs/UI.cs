@@ -5,23 +5,12 @@ using UnityEngine.Events;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-
-    public class UnityEvent
-    {
-        private readonly List<UnityAction> _listeners = new List<UnityAction>();
-        public void AddListener(UnityAction call) => _listeners.Add(call);
-        public void RemoveListener(UnityAction call) => _listeners.Remove(call);
-        public void RemoveAllListeners() => _listeners.Clear();
-        public void Invoke() { foreach (var l in _listeners.ToArray()) l(); }
-    }
 
     public class UnityEvent<T0>
     {
         private readonly List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => _listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => _listeners.Remove(call);
         public void RemoveAllListeners() => _listeners.Clear();
         public void Invoke(T0 arg0) { foreach (var l in _listeners.ToArray()) l(arg0); }
     }
@@ -44,13 +33,8 @@ namespace UnityEngine.UI
         public string text { get; set; } = "";
     }
 
-    public class Selectable : MonoBehaviour
-    {
-        public bool interactable { get; set; } = true;
-    }
-
     /// <summary>Setting isOn to a new value invokes onValueChanged.</summary>
-    public class Toggle : Selectable
+    public class Toggle : MonoBehaviour
     {
         [NonSerialized] public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
         private bool _isOn;
@@ -63,7 +47,7 @@ namespace UnityEngine.UI
     }
 
     /// <summary>Setting text invokes nothing; the host invokes onEndEdit when the user has typed into the field.</summary>
-    public class InputField : Selectable
+    public class InputField : MonoBehaviour
     {
         [NonSerialized] public UnityEvent<string> onEndEdit = new UnityEvent<string>();
         public string text { get; set; } = "";
