@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using Scripts.Managers;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Player
 {
@@ -17,7 +18,8 @@ namespace Player
         public const float FrameTime = 1 / 30f;
         public const int SettleFrames = 10;
         public const int SwipeSteps = 8;
-        public const string Help = "commands: tap X Y | tap NAME | swipe X1 Y1 X2 Y2 | key NAME | wait SECONDS | look | quit";
+        public const string Help = "commands: tap X Y | tap NAME | swipe X1 Y1 X2 Y2 | key NAME | wait SECONDS | look | quit"
+            + " | designer: move X Y | type FIELD TEXT | check TOGGLE on|off | pick FILE";
 
         /// <summary>One thing the cameras see: the object, its place in screen pixels and its renderer.</summary>
         public class Seen
@@ -56,6 +58,21 @@ namespace Player
                     Input.PressKey(key);
                     Frames(1);
                     break;
+                case "move" when Numbers(2):
+                    Input.SetPointer(new Vector3(n[0], n[1]), false);
+                    Frames(1);
+                    return "";
+                case "type" when words.Length >= 2 && Find<InputField>(words[1]) is InputField field:
+                    field.text = string.Join(" ", words.Skip(2));
+                    try { field.onEndEdit.Invoke(field.text); }
+                    catch (Exception e) { return "error: " + e.Message; }
+                    break;
+                case "check" when words.Length == 3 && Find<Toggle>(words[1]) is Toggle toggle && (words[2] == "on" || words[2] == "off"):
+                    toggle.isOn = words[2] == "on";
+                    break;
+                case "pick" when words.Length >= 2 && Find<UI_FileBrowser>(null) is UI_FileBrowser browser:
+                    browser.Pick(string.Join(" ", words.Skip(1)));
+                    break;
                 case "wait" when Numbers(1) && n[0] >= 0:
                     Frames((int)Math.Ceiling(n[0] / FrameTime - 0.001f));
                     return "";
@@ -70,6 +87,10 @@ namespace Player
             Frames(SettleFrames);
             return "";
         }
+
+        /// <summary>The first active T of that name, or (name null) the file browser whose window is open.</summary>
+        private static T Find<T>(string name) where T : Component => Engine.Roots.SelectMany(x => x.GetComponentsInChildren<T>())
+            .FirstOrDefault(x => name == null ? (x as UI_FileBrowser)?.FileBrowserWindow.activeSelf == true : Named(x.transform, name));
 
         private static bool Named(Transform t, string name) => t != null && string.Equals(t.name, name, StringComparison.OrdinalIgnoreCase);
 
@@ -103,6 +124,12 @@ namespace Player
                 Color32 c = seen.Renderer.color;
                 text.AppendFormat("{0} {1:0} {2:0} {3} {4:X2}{5:X2}{6:X2}{7}\n", seen.Object.name, seen.Screen.x, seen.Screen.y,
                     seen.Renderer.sprite.name, c.r, c.g, c.b, c.a < 255 ? c.a.ToString("X2") : "");
+            }
+            foreach (var ui in Engine.Roots.SelectMany(x => x.GetComponentsInChildren<MonoBehaviour>()))
+            {
+                var value = ui is Text t ? t.text : ui is InputField f ? f.text : ui is Toggle g ? (g.isOn ? "on" : "off")
+                    : ui is UI_FileBrowser b && b.FileBrowserWindow.activeSelf ? "files " + string.Join(" ", b.Files) : null;
+                if (value != null) { text.AppendFormat("{0}: {1}\n", ui.name, value); }
             }
             return text.ToString().TrimEnd('\n');
         }

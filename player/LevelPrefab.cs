@@ -56,10 +56,15 @@ namespace Player
             }
             Pool(pools, "Tiles", tile);
 
-            var toggle = Child(prefabs, "Toggle", typeof(Toggle), typeof(SpriteRenderer), typeof(AllowedActions), typeof(DesignerToggle));
+            var toggle = Child(prefabs, "Toggle", typeof(Toggle), typeof(SpriteRenderer), typeof(AllowedActions));
             var actions = toggle.GetComponent<AllowedActions>();
             actions.CanRedirect = actions.CanSplit = actions.CanMerge = true;
-            Child(toggle.transform, "HintOverlay", typeof(SpriteRenderer));
+            // Only the designer shows a toggle's hint.
+            if (!forGame)
+            {
+                toggle.AddComponent<DesignerToggle>();
+                Child(toggle.transform, "HintOverlay", typeof(SpriteRenderer));
+            }
             Pool(pools, "Toggles", toggle);
 
             Pool(pools, "ColorSources", Child(prefabs, "ColorSource", typeof(ColorSource), typeof(SpriteRenderer)));

@@ -30,7 +30,9 @@ namespace Player
                 case "game":
                     GameScene.Build();
                     break;
-                // case "designer": DesignerScene.Build(); break;
+                case "designer":
+                    DesignerScene.Build();
+                    break;
                 default:
                     Console.Error.WriteLine("usage: dotnet run --project player -- game|designer [--prefs DIR]");
                     return 2;

@@ -1,10 +1,12 @@
+using Scripts.Level;
 using UnityEngine;
 
 namespace Scripts
 {
     /// <summary>
     /// Heads-up display of the level: its own camera, the undo, redo, hints and back buttons, the
-    /// score counter, the timer and the level number. Show and Hide switch everything but the camera.
+    /// score counter, the timer and the level number. Show and Hide switch everything but the camera;
+    /// a menu screen shows only the back button.
     /// </summary>
     public class Hud : MonoBehaviour
     {
@@ -87,12 +89,14 @@ namespace Scripts
 
         private void SetContentActive(bool active)
         {
+            var screen = Game.Navigation.CurrentScreen;
+            var isLevel = screen != null && screen.Group == GameScreenGroup.Level;
             for (var i = 0; i < transform.childCount; i++)
             {
                 var child = transform.GetChild(i);
                 if (child.name != "Camera")
                 {
-                    child.gameObject.SetActive(active);
+                    child.gameObject.SetActive(active && (isLevel || child.name == "BackButton"));
                 }
             }
         }

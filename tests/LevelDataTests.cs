@@ -19,7 +19,7 @@ namespace Tests
             Rig.Frames(2);
             var level = game.Navigation.GetScreen<LevelMain>().Level;
             var files = Directory.GetFiles(Path.Combine(Rig.Root, "Assets", "Resources", "Levels"), "*.json", SearchOption.AllDirectories);
-            Assert.Equal(10, files.Length);
+            Assert.Equal(19, files.Length);
             foreach (var file in files)
             {
                 var number = new LevelNumber(int.Parse(Path.GetFileName(Path.GetDirectoryName(file)).Substring(7)), int.Parse(Path.GetFileNameWithoutExtension(file).Substring(5)));
