@@ -32,20 +32,20 @@ namespace Player
             designer.Level = level;
             designer.LevelsDirectory = "Assets/Resources/Levels";
 
-            // A toggle one tile above the top tile of each column of the area InitPlaceholders covers:
-            // 7 columns by 9 rows, and a tile more above each odd column.
+            // A toggle on the tile just above each column of the area InitPlaceholders covers (7 columns by 9 rows,
+            // and a tile more above each odd column): its colour source goes on a tile that holds no placeholder.
             designer.ColorSourceToggles = Child(root.transform, "ColorSourceToggles");
             foreach (var column in new LevelSize { Columns = 7, Rows = 9 }.GroupBy(p => p.Column).OrderBy(g => g.Key))
             {
-                var top = column.OrderBy(p => p.Row).First();
-                top.Row -= top.Column % 2 != 0 ? 1 : 0;
-                var y = (top.Column / 2 - top.Row + top.Column % 2 * 0.5f) * Tile.Height;
+                var tile = column.OrderBy(p => p.Row).First();
+                tile.Row -= tile.Column % 2 != 0 ? 2 : 1;
+                var y = (tile.Column / 2 - tile.Row + tile.Column % 2 * 0.5f) * Tile.Height;
                 var toggle = Child(designer.ColorSourceToggles.transform, "ColorSourceToggle", typeof(ColorSourceToggle), typeof(SpriteRenderer), typeof(CircleCollider2D));
-                toggle.transform.localPosition = new Vector3(top.Column * Tile.ColumnOffset, y + Tile.Height, 0);
+                toggle.transform.localPosition = new Vector3(tile.Column * Tile.ColumnOffset, y, 0);
                 toggle.GetComponent<CircleCollider2D>().radius = Tile.Radius;
                 var source = toggle.GetComponent<ColorSourceToggle>();
                 source.TileManager = level.TileManager;
-                source.TilePosition = top;
+                source.TilePosition = tile;
                 source.Color = source.NoColor = new Color32(255, 255, 255, 0);
                 var renderer = toggle.GetComponent<SpriteRenderer>();
                 renderer.sprite = Art.Sprite("ColorSourceToggle");

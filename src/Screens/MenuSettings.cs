@@ -37,6 +37,7 @@ namespace Scripts.Screens
         {
             base.Enter();
             gameObject.SetActive(true);
+            Game.Hud.Show();
 
             // The main button has no use here, so it leaves the settings buttons free.
             MainButton.SlideOut();
