@@ -8,7 +8,7 @@ namespace Scripts.LevelNavigation
     /// Level result: score and stars; the next button loads the next level when there is one,
     /// else goes to the chapter menu, as the menu button and back do.
     /// </summary>
-    public class LevelCleared : GameScreen
+    public class LevelCleared : PanelScreen
     {
         /// <summary>
         /// Indexed by star count, 0 to 3.
@@ -47,16 +47,9 @@ namespace Scripts.LevelNavigation
         public override void Enter()
         {
             base.Enter();
-            gameObject.SetActive(true);
 
             ScoreCounter.Value = _score;
             StarsRenderer.sprite = StarsSprites[_stars];
-        }
-
-        public override void Exit()
-        {
-            base.Exit();
-            gameObject.SetActive(false);
         }
 
         public override void Back()

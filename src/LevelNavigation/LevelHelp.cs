@@ -6,23 +6,11 @@ namespace Scripts.LevelNavigation
     /// <summary>
     /// Help offered halfway through the level's time: take a hint or go on playing (also back).
     /// </summary>
-    public class LevelHelp : GameScreen
+    public class LevelHelp : PanelScreen
     {
         public override GameScreenGroup Group
         {
             get { return GameScreenGroup.Level; }
-        }
-
-        public override void Enter()
-        {
-            base.Enter();
-            gameObject.SetActive(true);
-        }
-
-        public override void Exit()
-        {
-            base.Exit();
-            gameObject.SetActive(false);
         }
 
         public override void Back()

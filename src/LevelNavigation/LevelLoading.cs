@@ -1,4 +1,5 @@
 using Scripts.Level;
+using Scripts.Screens;
 
 namespace Scripts.LevelNavigation
 {
@@ -6,23 +7,11 @@ namespace Scripts.LevelNavigation
     /// Shown while the next level loads; its loading indicator child runs while it is active.
     /// Back does nothing.
     /// </summary>
-    public class LevelLoading : GameScreen
+    public class LevelLoading : PanelScreen
     {
         public override GameScreenGroup Group
         {
             get { return GameScreenGroup.Level; }
-        }
-
-        public override void Enter()
-        {
-            base.Enter();
-            gameObject.SetActive(true);
-        }
-
-        public override void Exit()
-        {
-            base.Exit();
-            gameObject.SetActive(false);
         }
     }
 }

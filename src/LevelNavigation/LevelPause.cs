@@ -6,23 +6,11 @@ namespace Scripts.LevelNavigation
     /// <summary>
     /// The paused level: resume (or back) returns to it, the menu button goes to the chapter menu.
     /// </summary>
-    public class LevelPause : GameScreen
+    public class LevelPause : PanelScreen
     {
         public override GameScreenGroup Group
         {
             get { return GameScreenGroup.Level; }
-        }
-
-        public override void Enter()
-        {
-            base.Enter();
-            gameObject.SetActive(true);
-        }
-
-        public override void Exit()
-        {
-            base.Exit();
-            gameObject.SetActive(false);
         }
 
         public override void Back()

@@ -10,7 +10,7 @@ namespace Scripts.Screens
     /// paid purchase adds the pack's hints and calls the purchased callback; an unpaid one leaves
     /// the screen open. Cancel and back call the cancelled callback.
     /// </summary>
-    public abstract class BuyScreen : GameScreen
+    public abstract class BuyScreen : PanelScreen
     {
         public int[] HintPacks = { 5, 15, 40 };
 
@@ -28,18 +28,11 @@ namespace Scripts.Screens
         public override void Enter()
         {
             base.Enter();
-            gameObject.SetActive(true);
 
             if (_showHud)
             {
                 Game.Hud.Show();
             }
-        }
-
-        public override void Exit()
-        {
-            base.Exit();
-            gameObject.SetActive(false);
         }
 
         public override void Back()

@@ -8,7 +8,7 @@ namespace Scripts.Screens
     /// Shows one info message; closing it (close button or back) calls the callback given to Load
     /// once. Code is the info code from the game data (or "HINT_BONUS").
     /// </summary>
-    public class InfoScreen : GameScreen
+    public class InfoScreen : PanelScreen
     {
         public string Code;
         public Sprite Message;
@@ -34,15 +34,8 @@ namespace Scripts.Screens
         public override void Enter()
         {
             base.Enter();
-            gameObject.SetActive(true);
 
             MessageRenderer.sprite = Message;
-        }
-
-        public override void Exit()
-        {
-            base.Exit();
-            gameObject.SetActive(false);
         }
 
         public override void Back()

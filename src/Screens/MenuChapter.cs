@@ -7,7 +7,7 @@ namespace Scripts.Screens
     /// Chapter menu: the chapter's number and progress and one button per level; a tap on an
     /// unlockable level offers to unlock it, a tap on an unlocked one loads it.
     /// </summary>
-    public class MenuChapter : GameScreen
+    public class MenuChapter : PanelScreen
     {
         public MainButton MainButton;
         public Logo Logo;
@@ -37,7 +37,6 @@ namespace Scripts.Screens
         public override void Enter()
         {
             base.Enter();
-            gameObject.SetActive(true);
 
             // The HUD is shown for its back button.
             Game.Hud.Show();
@@ -53,12 +52,6 @@ namespace Scripts.Screens
                 var result = Game.PlayerData.GetLevelResult(levelNumber);
                 LevelButtons[i].Load(levelNumber, Game.PlayerData.GetLevelState(levelNumber), result != null ? result.Stars : 0);
             }
-        }
-
-        public override void Exit()
-        {
-            base.Exit();
-            gameObject.SetActive(false);
         }
 
         public override void Back()

@@ -6,7 +6,7 @@ namespace Scripts.Screens
     /// <summary>
     /// The blank menu shown while a level loads: main button, logo and lines slide out.
     /// </summary>
-    public class MenuEmpty : GameScreen
+    public class MenuEmpty : PanelScreen
     {
         public MainButton MainButton;
         public Logo Logo;
@@ -20,17 +20,10 @@ namespace Scripts.Screens
         public override void Enter()
         {
             base.Enter();
-            gameObject.SetActive(true);
 
             MainButton.SlideOut();
             Logo.SlideOut();
             Lines.SlideUp();
-        }
-
-        public override void Exit()
-        {
-            base.Exit();
-            gameObject.SetActive(false);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Scripts.Screens
     /// First menu screen: the main button plays (the tutorial first when it is due) and the
     /// settings button opens the settings.
     /// </summary>
-    public class MenuMain : GameScreen
+    public class MenuMain : PanelScreen
     {
         public MainButton MainButton;
         public Logo Logo;
@@ -23,7 +23,6 @@ namespace Scripts.Screens
         public override void Enter()
         {
             base.Enter();
-            gameObject.SetActive(true);
 
             Logo.SlideIn();
             Lines.SlideDown();
@@ -39,7 +38,6 @@ namespace Scripts.Screens
         {
             MainButton.Button.Click -= Play;
             base.Exit();
-            gameObject.SetActive(false);
         }
 
         public override void Back()

@@ -9,7 +9,7 @@ namespace Scripts.Screens
     /// Settings menu: the sound button turns the sound on or off, the reset button opens the
     /// reset progress screen.
     /// </summary>
-    public class MenuSettings : GameScreen
+    public class MenuSettings : PanelScreen
     {
         public MainButton MainButton;
         public Sprite SoundOnIcon;
@@ -36,18 +36,11 @@ namespace Scripts.Screens
         public override void Enter()
         {
             base.Enter();
-            gameObject.SetActive(true);
             Game.Hud.Show();
 
             // The main button has no use here, so it leaves the settings buttons free.
             MainButton.SlideOut();
             ShowSound();
-        }
-
-        public override void Exit()
-        {
-            base.Exit();
-            gameObject.SetActive(false);
         }
 
         public override void Back()
