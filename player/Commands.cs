@@ -122,8 +122,10 @@ namespace Player
             foreach (var seen in Look())
             {
                 Color32 c = seen.Renderer.color;
-                text.AppendFormat("{0} {1:0} {2:0} {3} {4:X2}{5:X2}{6:X2}{7}\n", seen.Object.name, seen.Screen.x, seen.Screen.y,
-                    seen.Renderer.sprite.name, c.r, c.g, c.b, c.a < 255 ? c.a.ToString("X2") : "");
+                var particles = seen.Object.GetComponent<ParticleSystem>();
+                text.AppendFormat("{0} {1:0} {2:0} {3} {4:X2}{5:X2}{6:X2}{7}{8}\n", seen.Object.name, seen.Screen.x, seen.Screen.y,
+                    seen.Renderer.sprite.name, c.r, c.g, c.b, c.a < 255 ? c.a.ToString("X2") : "",
+                    particles != null && particles.emission.enabled ? " particles" : "");
             }
             foreach (var ui in Engine.Roots.SelectMany(x => x.GetComponentsInChildren<MonoBehaviour>()))
             {

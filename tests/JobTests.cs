@@ -64,6 +64,10 @@ namespace Tests
             var user = new User().SkipTutorial();
             var toggle = user.Level.TileManager.Single(x => x.Specialization is Toggle).Edges;
             Assert.False(user.Game.Hud.UndoButton.IsEnabled);
+            // A colour source does not turn in the game, so this is no move.
+            user.Do(User.Swipe(user.Find("ColorSource(Clone)").Screen, Direction.DownLeft));
+            Assert.Equal(Direction.Down, user.Level.GetComponentInChildren<ColorSource>().Direction);
+            Assert.False(user.Game.Hud.UndoButton.IsEnabled);
             user.Do(User.Swipe(user.Find("Toggle(Clone)").Screen, Direction.DownLeft));
             Assert.True(toggle.DownLeft.State.IsActive && !toggle.Down.State.IsActive);
             user.Do("tap UndoButton");
@@ -115,6 +119,9 @@ namespace Tests
             var user = new User();
             user.Do("tap MainButton", "wait 1");
             Assert.Equal(LevelNumber.Tutorial, user.Level.LevelNumber);
+            // The player's own swipes do not change the scripted tutorial's lines.
+            user.Do(User.Swipe(user.Find("ColorSource(Clone)").Screen, Direction.DownRight));
+            Assert.Equal(0, user.Level.EdgeController.Moves);
             var labels = new List<string>();
             for (var i = 0; i < 120 && user.Level.LevelNumber == LevelNumber.Tutorial; i++)
             {

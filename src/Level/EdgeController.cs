@@ -32,17 +32,18 @@ namespace Scripts.Level
         }
 
         /// <summary>
-        /// Sets a colour source's direction, or switches a toggle's down edge: off when it is on,
-        /// else on with the colour of the line the tile carries. EdgeManager then keeps, splits,
-        /// merges, redirects or reverts that choice by the allowed actions.
+        /// Sets a colour source's direction (in the designer, which has no LevelController), or
+        /// switches a toggle's down edge: off when it is on, else on with the colour of the line the
+        /// tile carries. EdgeManager then keeps, splits, merges, redirects or reverts that choice by
+        /// the allowed actions. Returns false when the tile takes no edge that way.
         /// </summary>
-        public void AddEdge(Tile.Tile tile, Direction direction)
+        public bool AddEdge(Tile.Tile tile, Direction direction)
         {
             var isDown = direction == Direction.DownLeft || direction == Direction.Down || direction == Direction.DownRight;
-            var colorSource = tile.Specialization as ColorSource;
+            var colorSource = Level.Controller == null ? tile.Specialization as ColorSource : null;
             if (!isDown || (colorSource == null && !(tile.Specialization is Toggle)))
             {
-                return;
+                return false;
             }
 
             if (colorSource != null)
@@ -58,7 +59,7 @@ namespace Scripts.Level
                 var line = tile.Edges.GetActiveDowns().Concat(tile.Edges.GetActiveUps()).FirstOrDefault();
                 if (line == null)
                 {
-                    return;
+                    return false;
                 }
 
                 // One line in that may not split: the new way replaces the old one, a redirect.
@@ -79,6 +80,8 @@ namespace Scripts.Level
             {
                 Level.SwipeGuide.Invalidate();
             }
+
+            return true;
         }
 
         /// <summary>
@@ -86,8 +89,10 @@ namespace Scripts.Level
         /// </summary>
         protected void LateUpdate()
         {
-            // The designer scene has no LevelController, so there swipes always count.
-            if (!SwipeController.HasSwiped || (Level.Controller != null && !Level.Controller.IsPlaying))
+            // The designer scene has no LevelController, so there swipes always count; in the game
+            // they count while the level is played, but not over the scripted tutorial.
+            var controller = Level.Controller;
+            if (!SwipeController.HasSwiped || (controller != null && (!controller.IsPlaying || Level.LevelNumber == LevelNumber.Tutorial)))
             {
                 return;
             }
@@ -99,13 +104,22 @@ namespace Scripts.Level
                 return;
             }
 
+            // The snapshot is taken before the change and kept only when there was one.
             if (Level.History != null)
             {
                 Level.History.Prepare();
+            }
+
+            if (!AddEdge(tile, GetDirection(SwipeController.Angle)))
+            {
+                return;
+            }
+
+            if (Level.History != null)
+            {
                 Level.History.Save();
             }
 
-            AddEdge(tile, GetDirection(SwipeController.Angle));
             Moves++;
         }
 
