@@ -6,6 +6,7 @@ using Scripts.Level.Tile;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using static Player.GameScene;
 
 namespace Player
 {
@@ -85,15 +86,6 @@ namespace Player
             var field = Child(panel, name, typeof(InputField)).GetComponent<InputField>();
             field.onEndEdit.AddListener(set);
             return field;
-        }
-
-        private static GameObject Child(Transform parent, string name, params Type[] components)
-        {
-            var child = new GameObject(name);
-            child.transform.parent = parent;
-            child.transform.localPosition = Vector3.zero;
-            foreach (var component in components) { child.AddComponent(component); }
-            return child;
         }
     }
 }

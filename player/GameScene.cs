@@ -232,8 +232,17 @@ namespace Player
             return button;
         }
 
-        /// <summary>A child at (x, y) of its parent; components are added once it is placed under the inactive root.</summary>
-        private static GameObject Child(Transform parent, string name, float x, float y, params Type[] components)
+        /// <summary>A child at its parent's origin; see the overload below.</summary>
+        internal static GameObject Child(Transform parent, string name, params Type[] components)
+        {
+            return Child(parent, name, 0, 0, components);
+        }
+
+        /// <summary>
+        /// A child at (x, y) of its parent (a RectTransform one when asked for); components are added once it is
+        /// placed, so a tree built inactive runs no message before it is activated.
+        /// </summary>
+        internal static GameObject Child(Transform parent, string name, float x, float y, params Type[] components)
         {
             var child = components.Contains(typeof(RectTransform)) ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
             child.transform.parent = parent;
@@ -242,7 +251,7 @@ namespace Player
             return child;
         }
 
-        private static void Add(GameObject gameObject, params Type[] components)
+        internal static void Add(GameObject gameObject, params Type[] components)
         {
             foreach (var component in components) { gameObject.AddComponent(component); }
         }

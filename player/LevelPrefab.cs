@@ -7,6 +7,7 @@ using Scripts.Level.Tile;
 using Scripts.Level.TileSpecializations;
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
+using static Player.GameScene;
 
 namespace Player
 {
@@ -130,28 +131,6 @@ namespace Player
         private static void Pool(Transform pools, string name, GameObject prefab)
         {
             Child(pools, name, typeof(ObjectPool)).GetComponent<ObjectPool>().Prefab = prefab;
-        }
-
-        /// <summary>
-        /// A child at the parent's origin; components are added after it is placed, so a tree built
-        /// inactive runs no message before it is activated.
-        /// </summary>
-        private static GameObject Child(Transform parent, string name, params Type[] components)
-        {
-            var rect = components.Contains(typeof(RectTransform));
-            var child = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
-            child.transform.parent = parent;
-            child.transform.localPosition = Vector3.zero;
-            Add(child, components.Where(x => x != typeof(RectTransform)).ToArray());
-            return child;
-        }
-
-        private static void Add(GameObject gameObject, params Type[] components)
-        {
-            foreach (var component in components)
-            {
-                gameObject.AddComponent(component);
-            }
         }
     }
 }

@@ -29,6 +29,27 @@ namespace Scripts.Effects
         }
 
         /// <summary>
+        /// Adds a TAnim to the object that runs from from to to; stopOthers first removes the
+        /// object's running TAnim animations.
+        /// </summary>
+        protected static TAnim Add<TAnim>(GameObject go, T from, T to, Interpolate.EaseType easeType, float time, Action callback, bool stopOthers)
+            where TAnim : Animate<T>
+        {
+            if (stopOthers)
+            {
+                StopAll<TAnim>(go);
+            }
+
+            var animation = go.AddComponent<TAnim>();
+            animation.From = from;
+            animation.To = to;
+            animation.EaseType = easeType;
+            animation.Time = time;
+            animation.Callback = callback;
+            return animation;
+        }
+
+        /// <summary>
         /// Applies the value at the eased fraction t between from and to.
         /// </summary>
         protected abstract void Apply(T from, T to, float t);

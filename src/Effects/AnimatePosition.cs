@@ -10,12 +10,7 @@ namespace Scripts.Effects
     {
         public static AnimatePosition Start(GameObject go, Vector3 from, Vector3 to, Interpolate.EaseType easeType, float time)
         {
-            var animation = go.AddComponent<AnimatePosition>();
-            animation.From = from;
-            animation.To = to;
-            animation.EaseType = easeType;
-            animation.Time = time;
-            return animation;
+            return Add<AnimatePosition>(go, from, to, easeType, time, null, false);
         }
 
         /// <summary>
@@ -23,13 +18,7 @@ namespace Scripts.Effects
         /// </summary>
         public static AnimatePosition Start(GameObject go, Vector3 to, Interpolate.EaseType easeType, float time, Action callback, bool stopOthers)
         {
-            if (stopOthers)
-            {
-                StopAll<AnimatePosition>(go);
-            }
-            var animation = Start(go, go.transform.position, to, easeType, time);
-            animation.Callback = callback;
-            return animation;
+            return Add<AnimatePosition>(go, go.transform.position, to, easeType, time, callback, stopOthers);
         }
 
         protected override void Apply(Vector3 from, Vector3 to, float t)

@@ -15,12 +15,7 @@ namespace Scripts.Effects
 
         public static AnimateRawImageAlpha Start(GameObject go, float from, float to, Interpolate.EaseType easeType, float time)
         {
-            var animation = go.AddComponent<AnimateRawImageAlpha>();
-            animation.From = from;
-            animation.To = to;
-            animation.EaseType = easeType;
-            animation.Time = time;
-            return animation;
+            return Add<AnimateRawImageAlpha>(go, from, to, easeType, time, null, false);
         }
 
         protected override void Apply(float from, float to, float t)

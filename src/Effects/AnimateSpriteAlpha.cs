@@ -23,17 +23,7 @@ namespace Scripts.Effects
         /// </summary>
         public static AnimateSpriteAlpha Start(GameObject go, float from, float to, Interpolate.EaseType easeType, float time, Action callback, bool stopOthers)
         {
-            if (stopOthers)
-            {
-                StopAll(go);
-            }
-            var animation = go.AddComponent<AnimateSpriteAlpha>();
-            animation.From = from;
-            animation.To = to;
-            animation.EaseType = easeType;
-            animation.Time = time;
-            animation.Callback = callback;
-            return animation;
+            return Add<AnimateSpriteAlpha>(go, from, to, easeType, time, callback, stopOthers);
         }
 
         protected override void Apply(float from, float to, float t)

@@ -79,23 +79,11 @@ namespace Scripts.Screens
                     break;
                 case LevelState.Finished:
                 case LevelState.Unfinished:
-                    LoadLevel(button.LevelNumber);
+                    var unlockLevel = Game.Navigation.GetScreen<MenuUnlockLevel>();
+                    unlockLevel.Load(button.LevelNumber);
+                    unlockLevel.LoadLevel();
                     break;
             }
-        }
-
-        /// <summary>
-        /// Loads the level as MenuUnlockLevel does: the tutorial first when it is due, with the
-        /// chosen level as the next one.
-        /// </summary>
-        private void LoadLevel(LevelNumber levelNumber)
-        {
-            Game.Navigation.Navigate<MenuEmpty>();
-
-            var tutorial = Game.PlayerData.ShowTutorial;
-            var levelData = Game.GameData.GetLevelData(tutorial ? LevelNumber.Tutorial : levelNumber);
-            var nextLevelNumber = tutorial ? levelNumber : Game.GameData.GetNextLevel(levelNumber);
-            Game.LevelLoader.Load(levelData, () => Game.Navigation.Navigate<LevelMain>(), nextLevelNumber, false, true);
         }
     }
 }

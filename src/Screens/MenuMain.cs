@@ -59,8 +59,9 @@ namespace Scripts.Screens
             }
 
             // The tutorial is played first; the first level follows it.
-            Game.Navigation.Navigate<MenuEmpty>();
-            Game.LevelLoader.Load(Game.GameData.GetLevelData(LevelNumber.Tutorial), () => Game.Navigation.Navigate<LevelMain>(), new LevelNumber(1, 1), false, true);
+            var unlockLevel = Game.Navigation.GetScreen<MenuUnlockLevel>();
+            unlockLevel.Load(new LevelNumber(1, 1));
+            unlockLevel.LoadLevel();
         }
     }
 }

@@ -99,7 +99,11 @@ namespace Scripts.Screens {
 			}
 		}
 
-		private void LoadLevel() {
+		/// <summary>
+		/// Loads the level given to Load, the tutorial first when it is due; the menus that start a
+		/// level load it through here.
+		/// </summary>
+		public void LoadLevel() {
 			// Skipping while a load is already running stops a second confirm tap from starting
 			// another load.
 			if (Game.LevelLoader.IsLoading) {
