@@ -12,7 +12,7 @@ namespace Player
 {
     /// <summary>
     /// The level designer scene as Unity would load it, built under an inactive "Designer" root that is
-    /// activated at the end: camera, the level (no Game), LevelLoader and LevelDesigner, the colour source
+    /// activated at the end: camera, the level (no Game) with its LevelEditor, LevelLoader and LevelDesigner, the colour source
     /// toggles above the grid, the file browser and the menu panel whose fields call LevelDesigner's Set... methods.
     /// </summary>
     public static class DesignerScene
@@ -26,6 +26,7 @@ namespace Player
             camera.transform.localPosition = new Vector3(0, 0, -20);
             camera.GetComponent<Camera>().orthographicSize = 5;
             var level = LevelPrefab.Build(root.transform, false).GetComponent<Level>();
+            level.gameObject.AddComponent<LevelEditor>();
             var loader = root.AddComponent<LevelLoader>();
             loader.Level = level;
             var designer = root.AddComponent<LevelDesigner.Scripts.LevelDesigner>();

@@ -18,8 +18,8 @@ namespace Player
     public static class LevelPrefab
     {
         /// <summary>
-        /// Builds "Level" under parent. forGame adds LevelController, LevelSolver, LevelHistory and the
-        /// tutorial, which need a Game above them. The level is built inactive and activated at the end,
+        /// Builds "Level" under parent. forGame adds LevelController, LevelSolver, LevelHistory, the
+        /// swipe guide and the tutorial, which need a Game above them. The level is built inactive and activated at the end,
         /// so its messages run once the whole tree exists (or when an inactive parent is activated).
         /// </summary>
         public static GameObject Build(Transform parent, bool forGame)
@@ -78,11 +78,10 @@ namespace Player
             Pool(pools, "BlackHoles", Child(prefabs, "BlackHole", typeof(BlackHole), typeof(SpriteRenderer)));
             Pool(pools, "PathParts", Child(prefabs, "PathPart", typeof(PathPart), typeof(SpriteRenderer)));
 
-            var guide = Child(root, "SwipeGuide", typeof(SwipeGuide)).transform;
-            Child(guide, "Hand", typeof(SpriteRenderer)).SetActive(false);
-
             if (forGame)
             {
+                var guide = Child(root, "SwipeGuide", typeof(SwipeGuide)).transform;
+                Child(guide, "Hand", typeof(SpriteRenderer)).SetActive(false);
                 BuildTutorial(root);
             }
 

@@ -17,10 +17,14 @@ namespace Scripts
         private SpriteRenderer _renderer;
         private SpriteRenderer _icon;
         private bool _isPressed;
+        private bool _isEnabled = true;
 
         public event Action Click;
 
-        public bool IsEnabled { get; private set; } = true;
+        public bool IsEnabled
+        {
+            get { return _isEnabled; }
+        }
 
         protected SpriteRenderer Renderer
         {
@@ -32,7 +36,18 @@ namespace Scripts
         /// </summary>
         protected SpriteRenderer Icon
         {
-            get { return _icon ?? (_icon = transform.Find("Icon")?.GetComponent<SpriteRenderer>()); }
+            get
+            {
+                if (_icon == null)
+                {
+                    var icon = transform.Find("Icon");
+                    if (icon != null)
+                    {
+                        _icon = icon.GetComponent<SpriteRenderer>();
+                    }
+                }
+                return _icon;
+            }
         }
 
         public void Enable()
@@ -50,7 +65,7 @@ namespace Scripts
         /// </summary>
         public void SetEnabled(bool enabled, bool instant)
         {
-            IsEnabled = enabled;
+            _isEnabled = enabled;
             ShowAlpha(Renderer, instant);
             if (Icon != null)
             {

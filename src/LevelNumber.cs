@@ -6,8 +6,7 @@ namespace Scripts
     /// Chapter and level of a level, ordered by chapter first, then level. Its text form is
     /// "chapter:level", e.g. "1:3", the form the level files and the player data keep.
     /// </summary>
-    [Serializable]
-    public struct LevelNumber : IEquatable<LevelNumber>, IComparable<LevelNumber>
+    public struct LevelNumber : IEquatable<LevelNumber>
     {
         /// <summary>
         /// A chapter holds levels 1 to 9; after level 9 the next chapter begins.
@@ -33,7 +32,7 @@ namespace Scripts
             return Level >= LevelsPerChapter ? new LevelNumber(Chapter + 1, 1) : new LevelNumber(Chapter, Level + 1);
         }
 
-        public int CompareTo(LevelNumber other)
+        private int CompareTo(LevelNumber other)
         {
             return Chapter != other.Chapter ? Chapter.CompareTo(other.Chapter) : Level.CompareTo(other.Level);
         }

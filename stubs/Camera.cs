@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace UnityEngine;
 
-public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3 }
 
 /// <summary>Always orthographic, looking down +z without rotation. Screen y grows upwards from the bottom, as in Unity.</summary>
 public sealed class Camera : Behaviour
@@ -14,7 +14,6 @@ public sealed class Camera : Behaviour
     public static Camera main => Engine.Components<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));
     public static Camera[] allCameras => Engine.Components<Camera>().Where(c => c.isActiveAndEnabled).ToArray();
 
-    public bool orthographic { get; set; } = true;
     public float orthographicSize { get; set; } = 5;
     public float depth { get; set; }
     public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
@@ -24,7 +23,6 @@ public sealed class Camera : Behaviour
 
     /// <summary>Width / height of the camera's pixels unless set.</summary>
     public float aspect { get => _aspect > 0 ? _aspect : (float)pixelWidth / pixelHeight; set => _aspect = value; }
-    public void ResetAspect() => _aspect = -1;
 
     private float TargetWidth => targetTexture != null ? targetTexture.width : Screen.width;
     private float TargetHeight => targetTexture != null ? targetTexture.height : Screen.height;

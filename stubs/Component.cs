@@ -11,11 +11,9 @@ public class Component : Object
     public GameObject gameObject { get => _gameObject; internal set => _gameObject = value; }
     public Transform transform => _gameObject?.transform;
     public override string name { get => _gameObject?.name; set { if (_gameObject != null) _gameObject.name = value; } }
-    public string tag { get => _gameObject.tag; set => _gameObject.tag = value; }
     public bool CompareTag(string t) => _gameObject.CompareTag(t);
 
     public T GetComponent<T>() => _gameObject.GetComponent<T>();
-    public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
     public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
     public T GetComponentInParent<T>(bool includeInactive = false) => _gameObject.GetComponentInParent<T>(includeInactive);
@@ -68,6 +66,5 @@ public class MonoBehaviour : Behaviour
         return Coroutines.Start(this, routine);
     }
 
-    public void StopCoroutine(Coroutine routine) => Coroutines.Stop(routine);
     public void StopAllCoroutines() => Coroutines.Stop(this);
 }

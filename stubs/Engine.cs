@@ -269,5 +269,5 @@ public static class Application
 
 public enum RuntimePlatform
 {
-    OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16,
+    Android = 11, LinuxPlayer = 13,
 }

@@ -13,11 +13,8 @@ public sealed class GameObject : Object
     public string tag { get; set; } = "Untagged";
     public int layer { get; set; }
     public Transform transform { get; }
-    public GameObject gameObject => this;
     public bool activeSelf => _active;
     public bool activeInHierarchy => _active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-
-    public GameObject() : this("New Game Object") { }
 
     /// <summary>A new object is active at the scene root; typeof(RectTransform) among the types makes its transform a RectTransform.</summary>
     public GameObject(string name, params Type[] components)

@@ -6,6 +6,4 @@ namespace UnityStandardAssets.ImageEffects;
 public class BlurOptimized : MonoBehaviour
 {
     public int downsample = 1;
-    public float blurSize = 3;
-    public int blurIterations = 2;
 }

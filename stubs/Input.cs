@@ -56,7 +56,6 @@ public static class Input
 
 public struct Touch
 {
-    public int fingerId { get; set; }
     public Vector2 position { get; set; }
 }
 

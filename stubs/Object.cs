@@ -21,17 +21,11 @@ public class Object
         return an || bn ? an && bn : ReferenceEquals(a, b);
     }
     public static bool operator !=(Object a, Object b) => !(a == b);
-    public static implicit operator bool(Object o) => o != null;
     public override bool Equals(object o) => (o is null || o is Object) && this == (Object)o;
     public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
     public override string ToString() => name + " (" + GetType().FullName + ")";
 
-    public static Object Instantiate(Object original) => Clone.Run(original, null, null);
-    public static Object Instantiate(Object original, Transform parent) => Clone.Run(original, parent, null);
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone.Run(original, null, (position, rotation));
-    public static T Instantiate<T>(T original) where T : Object => (T)Clone.Run(original, null, null);
-    public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone.Run(original, parent, null);
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone.Run(original, null, (position, rotation));
+    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone.Run(original, position, rotation);
 
     /// <summary>Destroys at once (Unity waits for the end of the frame): components get OnDisable, objects leave the scene.</summary>
     public static void Destroy(Object obj)
@@ -51,7 +45,7 @@ internal static class Clone
 {
     private static readonly object Skip = new object();
 
-    internal static Object Run(Object original, Transform parent, (Vector3, Quaternion)? place)
+    internal static Object Run(Object original, Vector3 position, Quaternion rotation)
     {
         var srcRoot = original as GameObject ?? (original as Component)?.gameObject;
         if (srcRoot == null) throw new ArgumentException("The Object you want to instantiate is null or not a GameObject or Component.");
@@ -60,13 +54,9 @@ internal static class Clone
         var root = Tree(srcRoot, map, pairs, true);
         root.name = srcRoot.name + "(Clone)";
         foreach (var (s, d) in pairs) CopyFields(s, d, map);
-        root.transform.SetParent(parent, false);
-        if (parent == null)
-        {
-            var (position, rotation) = place ?? (srcRoot.transform.position, srcRoot.transform.rotation);
-            root.transform.position = position;
-            root.transform.rotation = rotation;
-        }
+        root.transform.SetParent(null, false);
+        root.transform.position = position;
+        root.transform.rotation = rotation;
         if (srcRoot.activeSelf) root.SetActive(true);
         return map[original];
     }
@@ -138,8 +128,6 @@ internal static class Clone
 /// <summary>Log lines go to standard error, so they never mix with what the player prints.</summary>
 public static class Debug
 {
-    public static void Log(object message) => Console.Error.WriteLine(message);
     public static void LogWarning(object message) => Console.Error.WriteLine("warning: " + message);
-    public static void LogError(object message) => Console.Error.WriteLine("error: " + message);
     public static void LogException(Exception e) => Console.Error.WriteLine("exception: " + e);
 }

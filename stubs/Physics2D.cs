@@ -7,7 +7,6 @@ namespace UnityEngine;
 public class Collider2D : Behaviour
 {
     public Vector2 offset { get; set; }
-    public bool isTrigger { get; set; }
     internal Vector2 Center => (Vector2)transform.position + offset;
     public virtual bool OverlapPoint(Vector2 point) => false;
 }
@@ -30,7 +29,6 @@ public struct RaycastHit2D
     public Collider2D collider { get; internal set; }
     public Vector2 point { get; internal set; }
     public float distance { get; internal set; }
-    public Transform transform => collider?.transform;
 }
 
 public static class Physics2D

@@ -26,8 +26,6 @@ public static class PlayerPrefs
     public static string GetString(string key) => GetString(key, "");
     public static string GetString(string key, string defaultValue) => Data.TryGetValue(key, out var v) ? v : defaultValue;
     public static bool HasKey(string key) => Data.ContainsKey(key);
-    public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
-    public static void DeleteAll() { Data.Clear(); Save(); }
 
     public static void Save()
     {

@@ -41,11 +41,10 @@ public sealed class ParticleSystem : Component
     }
 }
 
-/// <summary>Play only counts the plays (PlayCount, host API).</summary>
+/// <summary>Play does nothing: there is no sound.</summary>
 public sealed class AudioSource : Behaviour
 {
-    public int PlayCount { get; private set; }
-    public void Play() => PlayCount++;
+    public void Play() { }
 }
 
 public static class AudioListener
@@ -61,8 +60,7 @@ public class Texture : Object
 
 public sealed class RenderTexture : Texture
 {
-    public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-    public int depth { get; set; }
+    public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     public bool Create() => true;
 }
 

@@ -1,4 +1,5 @@
 // Stand-in for the outside services: the in-app store (every purchase "not paid" unless a test says otherwise) and analytics (prints each event).
+// Store.Purchase is this project's own stand-in call for the store, not a Unity API.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,15 +20,11 @@ namespace UnityEngine.Analytics
 {
     public static class Analytics
     {
-        /// <summary>Raised for each event sent (for tests).</summary>
-        public static event Action<string, IDictionary<string, object>> Sent;
-
         /// <summary>Prints "analytics: name k=v ..." to standard output.</summary>
         public static void CustomEvent(string eventName, IDictionary<string, object> values)
         {
             var pairs = values == null ? "" : string.Concat(values.Select(p => " " + p.Key + "=" + p.Value));
             Console.WriteLine("analytics: " + eventName + pairs);
-            Sent?.Invoke(eventName, values);
         }
     }
 }

@@ -15,7 +15,6 @@ public class Transform : Component, IEnumerable
 
     public Vector3 localPosition { get; set; }
     public Quaternion localRotation { get; set; } = Quaternion.identity;
-    public Vector3 localScale { get; set; } = Vector3.one;
 
     public Vector3 position
     {

@@ -34,7 +34,11 @@ namespace Tests
             Rig.Frames(2);
         }
 
-        public void Dispose() => Directory.SetCurrentDirectory(_cwd);
+        public void Dispose()
+        {
+            Directory.SetCurrentDirectory(_cwd);
+            Rig.DeleteTempFolders();
+        }
 
         private void Run(string lines)
         {

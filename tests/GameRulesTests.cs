@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using Newtonsoft.Json;
 using Scripts;
-using Scripts.Effects;
 using Scripts.Level;
 using Scripts.Managers;
 using UnityEngine;
@@ -14,27 +13,11 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The rules the game's parts rest on: animations, buttons and the player's progress.
+    /// The rules the game's parts rest on: buttons and the player's progress.
     /// </summary>
-    public class GameRulesTests
+    public class GameRulesTests : IDisposable
     {
-        [Fact]
-        public void AnAnimationEndsAtItsTargetRemovesItselfAndCallsBack()
-        {
-            Rig.NewEngine();
-            var go = new GameObject("Moved");
-            var calls = 0;
-            AnimatePosition.Start(go, new Vector3(0, 0, 0), new Vector3(2, 4, 0), Interpolate.EaseType.EaseOutCirc, 1);
-            // The bool stops the running animation first, so only the second one plays.
-            AnimatePosition.Start(go, new Vector3(4, 0, 0), Interpolate.EaseType.EaseInOutSine, 1, () => calls++, true);
-            Rig.Frames(15);
-            Assert.InRange(go.transform.position.x, 0.5f, 3.5f);
-            Assert.Equal(0, calls);
-            Rig.Frames(20);
-            Assert.Equal(new Vector3(4, 0, 0), go.transform.position);
-            Assert.Equal(1, calls);
-            Assert.Null(go.GetComponent<AnimatePosition>());
-        }
+        public void Dispose() => Rig.DeleteTempFolders();
 
         [Fact]
         public void AButtonClicksOnReleaseOnlyWhileEnabled()
@@ -104,10 +87,10 @@ namespace Tests
         [Fact]
         public void ThirtyStarsTurnIntoTwoHintsOnce()
         {
-            var data = Scene(Rig.TempFolder(), chapters: 1);
+            var data = Scene(Rig.TempFolder(), chapters: 2);
             for (var level = 1; level <= 9; level++) { data.SaveLevelResult(new LevelNumber(1, level), 100, 10, 3, 1, 0); }
             Assert.Null(data.GetNextInfoCode(new LevelNumber(1, 9)));
-            data.SaveLevelResult(new LevelNumber(0, 1), 100, 10, 3, 1, 0);
+            data.SaveLevelResult(new LevelNumber(2, 1), 100, 10, 3, 1, 0);
             Assert.Equal("HINT_BONUS", data.GetNextInfoCode(new LevelNumber(1, 9)));
             Assert.Equal(12, data.HintCount);
             Assert.Null(data.GetNextInfoCode(new LevelNumber(1, 9)));

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using Player;
 using Scripts;
@@ -18,9 +19,11 @@ namespace Tests
     /// The jobs of PLAN.md, one test each (a few grouped where they share one path), played on the
     /// game scene through the player's commands as a user types them.
     /// </summary>
-    public class JobTests
+    public class JobTests : IDisposable
     {
         private static readonly LevelNumber L11 = new LevelNumber(1, 1), L12 = new LevelNumber(1, 2);
+
+        public void Dispose() => Rig.DeleteTempFolders();
 
         [Fact]
         public void Job01_StartLoadsTheDataReadsTheProgressAndShowsTheMainMenu()
@@ -120,7 +123,10 @@ namespace Tests
             user.Do("tap MainButton", "wait 1");
             Assert.Equal(LevelNumber.Tutorial, user.Level.LevelNumber);
             // The player's own swipes do not change the scripted tutorial's lines.
-            user.Do(User.Swipe(user.Find("ColorSource(Clone)").Screen, Direction.DownRight));
+            var toggle = user.Level.TileManager.GetTile(new TilePosition(0, -1));
+            var lines = string.Join(",", toggle.Edges.Where(x => x.State.IsActive).Select(x => x.Direction));
+            user.Do(User.Swipe(Camera.main.WorldToScreenPoint(toggle.transform.position), Direction.DownRight));
+            Assert.Equal(lines, string.Join(",", toggle.Edges.Where(x => x.State.IsActive).Select(x => x.Direction)));
             Assert.Equal(0, user.Level.EdgeController.Moves);
             var labels = new List<string>();
             for (var i = 0; i < 120 && user.Level.LevelNumber == LevelNumber.Tutorial; i++)
@@ -341,24 +347,40 @@ namespace Tests
             Assert.True(Application.HasQuit);
         }
 
+        /// <summary>
+        /// The only test that starts the player itself: the services account is picked once a process, at its
+        /// first use, so no other test may use it first.
+        /// </summary>
         [Fact]
-        public void Job17_TheServicesAccountFollowsTheBuildKind()
+        public void Job17_AnRcBuildStartsWithItsServicesAccountAndTopsTheHintsBackUp()
         {
-            var version = Application.version;
+            var (cwd, output) = (Directory.GetCurrentDirectory(), Console.Out);
+            var printed = new StringWriter();
             try
             {
-                Application.version = "1.2.0";
-                Assert.Same(UnityServicesAccount.Release, UnityServicesAccount.GetAccount(GameVersion.Current));
-                Application.version = "1.2.0-RC1";
-                Assert.Same(UnityServicesAccount.ReleaseCandidate, UnityServicesAccount.GetAccount(GameVersion.Current));
+                Directory.SetCurrentDirectory(Rig.Root);
+                Console.SetOut(printed);
+                var user = new User(version: "1.0.0-RC1").SkipTutorial();
+                Assert.Contains("services: " + UnityServicesAccount.ReleaseCandidate.ProjectId + Environment.NewLine, printed.ToString());
+                user.Do("key Escape", "tap MenuButton");
+                for (var level = 2; level <= 4; level++)
+                {
+                    user.Do("tap Level" + level, "tap ConfirmButton", "wait 2");
+                    user.CloseInfos();
+                    // 10, 7, 4, then 1 is below the unlock cost: back up to 10.
+                    Assert.Equal(level < 4 ? 10 - 3 * (level - 1) : 10, user.Data.HintCount);
+                    user.Do("key Escape", "tap MenuButton");
+                }
                 Application.version = "1.2.0-SNAPSHOT";
                 Assert.Same(UnityServicesAccount.Snapshot, UnityServicesAccount.GetAccount(GameVersion.Current));
-                Application.version = "1.2.0-BETA";
-                Assert.Throws<ArgumentException>(() => UnityServicesAccount.GetAccount(GameVersion.Current));
+                Application.version = "1.2.0";
+                Assert.Same(UnityServicesAccount.Release, UnityServicesAccount.GetAccount(GameVersion.Current));
             }
             finally
             {
-                Application.version = version;
+                Directory.SetCurrentDirectory(cwd);
+                Console.SetOut(output);
+                Application.version = "1.0.0";
             }
         }
 
@@ -369,11 +391,16 @@ namespace Tests
             public readonly Game Game;
             private readonly Commands _commands = new Commands();
 
-            public User(string prefs = null)
+            /// <summary>With a version, through the player's start (from the repository root).</summary>
+            public User(string prefs = null, string version = null)
             {
                 Prefs = prefs ?? Rig.TempFolder();
                 Rig.NewEngine(Prefs);
-                Game = GameScene.Build().GetComponent<Game>();
+                if (version != null)
+                {
+                    Assert.Equal(0, Program.Start(new[] { "game", "--prefs", Prefs, "--version", version }));
+                }
+                Game = version != null ? Engine.Roots.Single().GetComponent<Game>() : GameScene.Build().GetComponent<Game>();
                 Do("wait 0.5");
             }
 

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using Scripts;
@@ -9,8 +10,10 @@ namespace Tests
     /// <summary>
     /// The shipped levels: each loads in the game and its hints, used one after another, solve it.
     /// </summary>
-    public class LevelDataTests
+    public class LevelDataTests : IDisposable
     {
+        public void Dispose() => Rig.DeleteTempFolders();
+
         [Fact]
         public void EveryShippedLevelIsSolvedByItsHintsAndNotBefore()
         {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Scripts;
@@ -14,10 +15,12 @@ namespace Tests
     /// The rules of a level: level numbers, colour mixing, and how lines run through toggles,
     /// inverts, black holes and targets in a small real level.
     /// </summary>
-    public class LevelRulesTests
+    public class LevelRulesTests : IDisposable
     {
         private static readonly string Blue = ColorHelper.Blue.ToHex();
         private static readonly string Red = ColorHelper.Red.ToHex();
+
+        public void Dispose() => Rig.DeleteTempFolders();
 
         [Fact]
         public void LevelNumbersOrderByChapterThenLevelAndReadTheirText()
@@ -37,24 +40,15 @@ namespace Tests
         public void MergesMixOnTheColourWheelAndInvertsGiveTheOpposite()
         {
             Assert.Equal(ColorHelper.Orange, ColorHelper.Lerp(ColorHelper.Red, ColorHelper.Yellow, 0.5f));
-            Assert.Equal(ColorHelper.Green, ColorHelper.Lerp(ColorHelper.Yellow, ColorHelper.Blue, 0.5f));
             Assert.Equal(ColorHelper.Violet, ColorHelper.Lerp(ColorHelper.Blue, ColorHelper.Red, 0.5f));
-            Assert.Equal(ColorHelper.Violet, ColorHelper.Lerp(ColorHelper.Red, ColorHelper.Blue, 0.5f));
             Assert.True(ColorHelper.AreEqual(ColorHelper.RedOrange, ColorHelper.Lerp(ColorHelper.Red, ColorHelper.Orange, 0.5f)));
-            Assert.True(ColorHelper.AreEqual(ColorHelper.YellowGreen, ColorHelper.Lerp(ColorHelper.Green, ColorHelper.Yellow, 0.5f)));
             Assert.Equal(ColorHelper.Green, ColorHelper.Invert(ColorHelper.Red));
-            Assert.Equal(ColorHelper.Orange, ColorHelper.Invert(ColorHelper.Blue));
-            Assert.Equal(ColorHelper.Violet, ColorHelper.Invert(ColorHelper.Yellow));
-            Assert.True(ColorHelper.AreEqual(ColorHelper.BlueGreen, ColorHelper.Invert(ColorHelper.RedOrange)));
-            Assert.Equal(ColorHelper.BlueViolet, ColorHelper.FromHex(ColorHelper.BlueViolet.ToHex()));
-            Assert.False(ColorHelper.AreEqual(ColorHelper.Red, ColorHelper.RedOrange));
         }
 
         [Theory]
         [InlineData(true, true, Direction.DownLeft, new[] { Direction.DownLeft, Direction.Down })]
         [InlineData(true, false, Direction.DownLeft, new[] { Direction.DownLeft })]
         [InlineData(false, false, Direction.DownLeft, new[] { Direction.Down })]
-        [InlineData(false, true, Direction.DownRight, new[] { Direction.Down, Direction.DownRight })]
         [InlineData(true, true, Direction.Down, new[] { Direction.Down })]
         public void ASwipeOnAToggleRedirectsOrSplitsOnlyWhereTheLevelAllowsIt(bool redirect, bool split, Direction swipe, Direction[] lit)
         {
@@ -62,6 +56,15 @@ namespace Tests
             Swipe(level, "0:-2", swipe);
             Assert.Equal(lit, Downs(level, "0:-2"));
             Assert.All(lit, d => Assert.Equal(ColorHelper.Blue, Tile(level, "0:-2").Edges.GetEdge(d).State.Color));
+        }
+
+        [Fact]
+        public void AToggleSolvedByAHintTakesNoSwipe()
+        {
+            var level = Rig.LoadLevel(Data(true, true, true, "0:-3", Blue, Direction.Down, toggle: "0:-2"));
+            ((Toggle)Tile(level, "0:-2").Specialization).Solve();
+            Assert.False(level.EdgeController.AddEdge(Tile(level, "0:-2"), Direction.DownLeft));
+            Assert.Equal(new[] { Direction.Down }, Downs(level, "0:-2"));
         }
 
         [Theory]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Scripts.Data.Level;
 using Scripts.Level;
@@ -16,6 +17,7 @@ namespace Tests
     public static class Rig
     {
         public static readonly string Root = FindRoot();
+        private static readonly List<string> Folders = new List<string>();
 
         public static void NewEngine(string prefsFolder = null)
         {
@@ -28,7 +30,15 @@ namespace Tests
         {
             var folder = Path.Combine(Path.GetTempPath(), "tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
+            Folders.Add(folder);
             return folder;
+        }
+
+        /// <summary>Deletes the temporary folders made so far; each test class calls it as a test ends.</summary>
+        public static void DeleteTempFolders()
+        {
+            Folders.ForEach(x => Directory.Delete(x, true));
+            Folders.Clear();
         }
 
         public static void Frames(int count)

@@ -1,4 +1,4 @@
-using System;
+using UnityEngine;
 
 namespace Scripts.Effects
 {
@@ -22,9 +22,9 @@ namespace Scripts.Effects
             switch (easeType)
             {
                 case EaseType.EaseInOutSine:
-                    return (1 - MathF.Cos(MathF.PI * t)) / 2;
+                    return (1 - Mathf.Cos(Mathf.PI * t)) / 2;
                 case EaseType.EaseOutCirc:
-                    return MathF.Sqrt(1 - (t - 1) * (t - 1));
+                    return Mathf.Sqrt(1 - (t - 1) * (t - 1));
                 default:
                     return t;
             }

@@ -35,13 +35,15 @@ namespace Scripts.Level
         /// Sets a colour source's direction (in the designer, which has no LevelController), or
         /// switches a toggle's down edge: off when it is on, else on with the colour of the line the
         /// tile carries. EdgeManager then keeps, splits, merges, redirects or reverts that choice by
-        /// the allowed actions. Returns false when the tile takes no edge that way.
+        /// the allowed actions. Returns false when the tile takes no edge that way (a toggle solved by
+        /// a hint takes none).
         /// </summary>
         public bool AddEdge(Tile.Tile tile, Direction direction)
         {
             var isDown = direction == Direction.DownLeft || direction == Direction.Down || direction == Direction.DownRight;
             var colorSource = Level.Controller == null ? tile.Specialization as ColorSource : null;
-            if (!isDown || (colorSource == null && !(tile.Specialization is Toggle)))
+            var toggle = tile.Specialization as Toggle;
+            if (!isDown || (colorSource == null && (toggle == null || toggle.IsSolved)))
             {
                 return false;
             }
