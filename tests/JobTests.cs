@@ -124,9 +124,10 @@ namespace Tests
             Assert.Equal(LevelNumber.Tutorial, user.Level.LevelNumber);
             // The player's own swipes do not change the scripted tutorial's lines.
             var toggle = user.Level.TileManager.GetTile(new TilePosition(0, -1));
-            var lines = string.Join(",", toggle.Edges.Where(x => x.State.IsActive).Select(x => x.Direction));
+            string Lines() => string.Join(",", toggle.Edges.Where(x => x.State.IsActive).Select(x => x.Direction));
+            var lines = Lines();
             user.Do(User.Swipe(Camera.main.WorldToScreenPoint(toggle.transform.position), Direction.DownRight));
-            Assert.Equal(lines, string.Join(",", toggle.Edges.Where(x => x.State.IsActive).Select(x => x.Direction)));
+            Assert.Equal(lines, Lines());
             Assert.Equal(0, user.Level.EdgeController.Moves);
             var labels = new List<string>();
             for (var i = 0; i < 120 && user.Level.LevelNumber == LevelNumber.Tutorial; i++)
@@ -354,7 +355,7 @@ namespace Tests
         [Fact]
         public void Job17_AnRcBuildStartsWithItsServicesAccountAndTopsTheHintsBackUp()
         {
-            var (cwd, output) = (Directory.GetCurrentDirectory(), Console.Out);
+            var (cwd, output, version) = (Directory.GetCurrentDirectory(), Console.Out, Application.version);
             var printed = new StringWriter();
             try
             {
@@ -380,7 +381,7 @@ namespace Tests
             {
                 Directory.SetCurrentDirectory(cwd);
                 Console.SetOut(output);
-                Application.version = "1.0.0";
+                Application.version = version;
             }
         }
 
@@ -395,12 +396,16 @@ namespace Tests
             public User(string prefs = null, string version = null)
             {
                 Prefs = prefs ?? Rig.TempFolder();
-                Rig.NewEngine(Prefs);
-                if (version != null)
+                if (version == null)
+                {
+                    Rig.NewEngine(Prefs);
+                    Game = GameScene.Build().GetComponent<Game>();
+                }
+                else
                 {
                     Assert.Equal(0, Program.Start(new[] { "game", "--prefs", Prefs, "--version", version }));
+                    Game = Engine.Roots.Single().GetComponent<Game>();
                 }
-                Game = version != null ? Engine.Roots.Single().GetComponent<Game>() : GameScene.Build().GetComponent<Game>();
                 Do("wait 0.5");
             }
 
