@@ -62,11 +62,11 @@ namespace Scripts
 				Size = _gameObjects.Count;
 			}
 
+			// Reparenting, to the scene's root when no parent is given, takes the object out of
+			// the child list, so the same one is not handed out twice.
+			gameObject.transform.parent = parent != null ? parent.transform : null;
 			if (parent != null)
 			{
-				// Reparenting takes the object out of the child list, so the same one is not
-				// handed out twice.
-				gameObject.transform.parent = parent.transform;
 				gameObject.transform.localPosition = Vector3.zero;
 			}
 			// The object is activated only after it has been positioned.

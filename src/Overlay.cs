@@ -23,6 +23,7 @@ namespace Scripts
 		protected RawImage Image { get { return _image ?? (_image = GetComponentInChildren<RawImage>(true)); } }
 		private RawImage _image;
 		private bool _isInitialized;
+		private RenderTexture _renderTexture;
 
 		public void Render()
 		{
@@ -65,7 +66,7 @@ namespace Scripts
 			}
 			
 			// this is our target image the camera will render into
-			var renderTexture = new RenderTexture(RenderCamera.pixelWidth, RenderCamera.pixelHeight, 16);
+			var renderTexture = _renderTexture = new RenderTexture(RenderCamera.pixelWidth, RenderCamera.pixelHeight, 16);
 			renderTexture.Create();
 
 			// assign to UI element
@@ -102,6 +103,12 @@ namespace Scripts
 			// disable and render into texture once to apply proper dynamic blur especially on mobile
 			Render();
 			gameObject.SetActive(false);
+		}
+
+		protected void OnDestroy()
+		{
+			// The render texture made in Awake goes with the overlay.
+			Destroy(_renderTexture);
 		}
 	}
 }

@@ -46,6 +46,8 @@ namespace Tests
             var user = new User().SkipTutorial();
             var target = user.Level.GetComponentInChildren<ColorTarget>();
             Assert.False(target.IsActive);
+            // The line starts at the source tile's centre: the lower half of a straight path.
+            Assert.Equal("Path20", user.Find("ColorSource(Clone)").Object.transform.parent.Find("PathPart1").GetComponent<SpriteRenderer>().sprite.name);
             user.Do(User.Swipe(user.Find("Toggle(Clone)").Screen, Direction.DownRight), "wait 1");
             Assert.True(target.IsActive);
             Assert.Equal("LevelCleared", user.Screen);

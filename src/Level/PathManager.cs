@@ -40,22 +40,22 @@ namespace Scripts.Level
                 var numActiveUps = edges.ActiveUpCount;
                 var numActiveDowns = edges.ActiveDownCount;
 
-                // A single downward link with nothing above uses sprite 1 for Down, 0 for
-                // DownRight and 2 for DownLeft, the same indices as the straight through-paths
-                // below.
+                // A single downward link with nothing above, such as a path's start, ends at the
+                // tile centre: the lower halves of the straight through-paths below, sprite 20 for
+                // Down, 23 for DownRight and 26 for DownLeft.
                 if (numActiveUps == 0 && numActiveDowns == 1)
                 {
                     if (edges.Down.State.IsActive)
                     {
-                        AddPathPart(tile.PathPart1, 1, edges.Down.State.Color);
+                        AddPathPart(tile.PathPart1, 20, edges.Down.State.Color);
                     }
                     else if (edges.DownRight.State.IsActive)
                     {
-                        AddPathPart(tile.PathPart1, 0, edges.DownRight.State.Color);
+                        AddPathPart(tile.PathPart1, 23, edges.DownRight.State.Color);
                     }
                     else if (edges.DownLeft.State.IsActive)
                     {
-                        AddPathPart(tile.PathPart1, 2, edges.DownLeft.State.Color);
+                        AddPathPart(tile.PathPart1, 26, edges.DownLeft.State.Color);
                     }
                 }
                 else if (numActiveUps == 1 && numActiveDowns == 1)

@@ -72,6 +72,8 @@ namespace Scripts.Level
 
             if (invalidTile == null)
             {
+                // Forgotten, so the hand comes back when the same link goes missing again.
+                _invalidTile = null;
                 StopAllCoroutines();
                 Animate<Vector3>.StopAll<AnimatePosition>(gameObject);
                 Hand.SetActive(false);
