@@ -16,17 +16,17 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The jobs of PLAN.md, one test each (a few grouped where they share one path), played on the
-    /// game scene through the player's commands as a user types them.
+    /// What a user does in the game, one test each (a few grouped where they share one path), played on
+    /// the game scene through the player's commands as a user types them.
     /// </summary>
-    public class JobTests : IDisposable
+    public class PlayerTests : IDisposable
     {
         private static readonly LevelNumber L11 = new LevelNumber(1, 1), L12 = new LevelNumber(1, 2);
 
         public void Dispose() => Rig.DeleteTempFolders();
 
         [Fact]
-        public void Job01_StartLoadsTheDataReadsTheProgressAndShowsTheMainMenu()
+        public void StartLoadsTheDataReadsTheProgressAndShowsTheMainMenu()
         {
             var user = new User();
             Assert.Equal("MenuMain", user.Screen);
@@ -41,7 +41,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job02_ASwipeLightsTheTargetAndTheLevelEndsWithScoreStarsTimeSavedAndTheNextUnlocked()
+        public void ASwipeLightsTheTargetAndTheLevelEndsWithScoreStarsTimeSavedAndTheNextUnlocked()
         {
             var user = new User().SkipTutorial();
             var target = user.Level.GetComponentInChildren<ColorTarget>();
@@ -64,7 +64,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job03_TheUndoAndRedoButtonsTakeBackAndBringBackASwipe()
+        public void TheUndoAndRedoButtonsTakeBackAndBringBackASwipe()
         {
             var user = new User().SkipTutorial();
             var toggle = user.Level.TileManager.Single(x => x.Specialization is Toggle).Edges;
@@ -83,9 +83,9 @@ namespace Tests
             Assert.False(user.Game.Hud.RedoButton.IsEnabled);
         }
 
-        /// <summary>Also job 2's end: level 1-9 opens chapter 2.</summary>
+        /// <summary>Also a chapter's end: level 1-9 opens chapter 2.</summary>
         [Fact]
-        public void Job04_HintsSolveAndAreSpentTheBuyScreenOpensWithNoneLeftAndThirtyStarsGiveTwoMore()
+        public void HintsSolveAndAreSpentTheBuyScreenOpensWithNoneLeftAndThirtyStarsGiveTwoMore()
         {
             var user = new User().SkipTutorial();
             user.Do("tap HintsButton");
@@ -119,7 +119,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job05_TheFirstPlayRunsTheTutorialsSixStepsThenTheChosenLevel()
+        public void TheFirstPlayRunsTheTutorialsSixStepsThenTheChosenLevel()
         {
             var user = new User();
             user.Do("tap MainButton", "wait 1");
@@ -147,7 +147,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job06_TheSwipeGuideShowsOnLevelsUpToOneThreeOnly()
+        public void TheSwipeGuideShowsOnLevelsUpToOneThreeOnly()
         {
             var user = new User().SkipTutorial();
             for (var level = 1; level <= 4; level++)
@@ -161,7 +161,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job07_BackPausesTheLevelAndHelpIsOfferedAtHalfItsTime()
+        public void BackPausesTheLevelAndHelpIsOfferedAtHalfItsTime()
         {
             var user = new User().SkipTutorial();
             user.Do("key Escape");
@@ -180,7 +180,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job08_ProgressHintsAndSoundAreFoundAgainOnTheNextStart()
+        public void ProgressHintsAndSoundAreFoundAgainOnTheNextStart()
         {
             var user = new User().SkipTutorial();
             user.SolveByHints();
@@ -198,7 +198,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job09_TheChapterMenuShowsTheChapterItsProgressAndTheLevelStates()
+        public void TheChapterMenuShowsTheChapterItsProgressAndTheLevelStates()
         {
             var user = new User().SkipTutorial();
             user.SolveByHints();
@@ -222,7 +222,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job10And11_ALevelIsUnlockedForThreeHintsWithFewerTheStoreSellsHintsOnlyWhenPaid()
+        public void ALevelIsUnlockedForThreeHintsWithFewerTheStoreSellsHintsOnlyWhenPaid()
         {
             var user = new User().SkipTutorial();
             user.Do("key Escape", "tap MenuButton");
@@ -258,7 +258,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job12_ResetProgressAfterConfirmationClearsResultsAndKeepsHints()
+        public void ResetProgressAfterConfirmationClearsResultsAndKeepsHints()
         {
             var user = new User().SkipTutorial();
             user.SolveByHints();
@@ -274,7 +274,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job13_InfoScreensAreShownOnceEachInOrder()
+        public void InfoScreensAreShownOnceEachInOrder()
         {
             var user = new User();
             user.Do("tap MainButton", "wait 1", "key Escape", "wait 3");
@@ -292,7 +292,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job14_TheSoundButtonTurnsTheSoundOffAndOn()
+        public void TheSoundButtonTurnsTheSoundOffAndOn()
         {
             var user = new User();
             user.Do("tap SettingsButton");
@@ -307,7 +307,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job15_TheHudTimerCountsAndTheScoreFalls()
+        public void TheHudTimerCountsAndTheScoreFalls()
         {
             var user = new User().SkipTutorial();
             Assert.Equal("Digit1", user.Sprite("Level", "LevelNumber"));
@@ -320,7 +320,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job16_BackAndEscapeLeadBackThroughTheScreens()
+        public void BackAndEscapeLeadBackThroughTheScreens()
         {
             var user = new User();
             var screens = new List<string>();
@@ -355,7 +355,7 @@ namespace Tests
         /// first use, so no other test may use it first.
         /// </summary>
         [Fact]
-        public void Job17_AnRcBuildStartsWithItsServicesAccountAndTopsTheHintsBackUp()
+        public void AnRcBuildStartsWithItsServicesAccountAndTopsTheHintsBackUp()
         {
             var (cwd, output, version) = (Directory.GetCurrentDirectory(), Console.Out, Application.version);
             var printed = new StringWriter();
