@@ -126,7 +126,7 @@ namespace Scripts
 		{
 			// New objects are spawned at the pool's position, parented to it and left inactive
 			// until obtained.
-			var go = (GameObject)Instantiate(Prefab, transform.position, Quaternion.identity);
+			var go = Instantiate(Prefab, transform.position, Quaternion.identity);
 			go.transform.parent = transform;
 			// The PooledObject component lets the object later find and return to this pool.
 			var poolObj = go.AddComponent<PooledObject>();

@@ -94,8 +94,7 @@ namespace Scripts.Level
             Game.Hud.Timer.Time = TimeElapsed;
 
             // Update score counter.
-            var score = GetScore();
-            Game.Hud.ScoreCounter.Value = score;
+            Game.Hud.ScoreCounter.Value = GetScore();
             // _isShowingResults stops a second results coroutine from starting while one is
             // already waiting.
             if (IsFinished && !_isShowingResults)
@@ -159,7 +158,7 @@ namespace Scripts.Level
 
             // Load next level data form [Game#GameData] component.
             var levelData = Game.GameData.GetLevelData(Level.NextLevelNumber.Value);
-            var nextLevel = Game.GameData.GetNextLevel((LevelNumber)levelData.LevelNumber);
+            var nextLevel = Game.GameData.GetNextLevel(levelData.LevelNumber);
 
             // Set up level level loader to the next level.
             Game.LevelLoader.Load(levelData, () => Game.Navigation.Navigate<LevelMain>(), nextLevel, false, true);

@@ -39,7 +39,7 @@ namespace Scripts.Level
             var analytics = GetComponentInParent<Analytics>();
             if (analytics != null)
             {
-                analytics.LevelLoaded((LevelNumber)levelData.LevelNumber);
+                analytics.LevelLoaded(levelData.LevelNumber);
             }
         }
 
@@ -148,7 +148,7 @@ namespace Scripts.Level
         private IEnumerator LoadLevel(LevelData levelData, LevelNumber? nextLevel, bool adjustColumnsToScreen)
         {
             Level.Name = levelData.Name;
-            Level.LevelNumber = (LevelNumber)levelData.LevelNumber;
+            Level.LevelNumber = levelData.LevelNumber;
             Level.MaxTime = levelData.MaxTime;
             Level.MaxScore = levelData.MaxScore;
             Level.NextLevelNumber = nextLevel;
@@ -210,7 +210,7 @@ namespace Scripts.Level
             {
                 // Each specialization is taken from its pool and parented to the tile at the
                 // position given in the data.
-                var tile = Level.TileManager.GetTile((TilePosition)data.Position);
+                var tile = Level.TileManager.GetTile(data.Position);
                 var specializationObject = Level.ObjectPools.Toggles.Obtain(tile.gameObject);
                 var specialization = specializationObject.GetComponent<Toggle>();
                 specialization.Hint = data.Hint;
@@ -232,10 +232,10 @@ namespace Scripts.Level
             var iterator = 0;
             foreach (var data in levelData.ColorSources)
             {
-                var tile = Level.TileManager.GetTile((TilePosition)data.Position);
+                var tile = Level.TileManager.GetTile(data.Position);
                 var specializationObject = Level.ObjectPools.ColorSources.Obtain(tile.gameObject);
                 var specialization = specializationObject.GetComponent<ColorSource>();
-                specialization.Color = (Color32)ColorHelper.FromHex(data.Color);
+                specialization.Color = ColorHelper.FromHex(data.Color);
                 specialization.Direction = data.Direction;
                 tile.Specialization = specialization;
 
@@ -255,10 +255,10 @@ namespace Scripts.Level
             var iterator = 0;
             foreach (var data in levelData.ColorTargets)
             {
-                var tile = Level.TileManager.GetTile((TilePosition)data.Position);
+                var tile = Level.TileManager.GetTile(data.Position);
                 var specializationObject = Level.ObjectPools.ColorTargets.Obtain(tile.gameObject);
                 var specialization = specializationObject.GetComponent<ColorTarget>();
-                specialization.Color = (Color32)ColorHelper.FromHex(data.Color);
+                specialization.Color = ColorHelper.FromHex(data.Color);
                 specialization.IsRequired = data.IsRequired;
                 tile.Specialization = specialization;
 
@@ -309,11 +309,11 @@ namespace Scripts.Level
                 var iterator = 0;
                 foreach (var data in levelData.Edges)
                 {
-                    var tile = Level.TileManager.GetTile((TilePosition)data.Position);
+                    var tile = Level.TileManager.GetTile(data.Position);
                     Level.EdgeManager.SetEdge(
                         tile,
                         data.Direction,
-                        (Color32)ColorHelper.FromHex(data.Color));
+                        ColorHelper.FromHex(data.Color));
                     iterator++;
 
                     if (iterator == BulkSize)
@@ -334,12 +334,12 @@ namespace Scripts.Level
                 var iterator = 0;
                 foreach (var data in levelData.EdgesFinal)
                 {
-                    var tile = Level.TileManager.GetTile((TilePosition)data.Position);
+                    var tile = Level.TileManager.GetTile(data.Position);
                     var edge = tile.Edges.GetEdge(data.Direction);
                     // Only marks the target state for the solution; the edge's current state is
                     // set by LoadEdges.
                     edge.FinalState.IsActive = true;
-                    edge.FinalState.Color = (Color32)ColorHelper.FromHex(data.Color);
+                    edge.FinalState.Color = ColorHelper.FromHex(data.Color);
                     iterator++;
 
                     if (iterator == BulkSize)
@@ -357,7 +357,7 @@ namespace Scripts.Level
             var iterator = 0;
             foreach (var data in levelData.Inverts)
             {
-                var tile = Level.TileManager.GetTile((TilePosition)data.Position);
+                var tile = Level.TileManager.GetTile(data.Position);
                 var specializationObject = Level.ObjectPools.Inverts.Obtain(tile.gameObject);
                 var specialization = specializationObject.GetComponent<Invert>();
                 tile.Specialization = specialization;
@@ -378,7 +378,7 @@ namespace Scripts.Level
             var iterator = 0;
             foreach (var data in levelData.BlackHoles)
             {
-                var tile = Level.TileManager.GetTile((TilePosition)data.Position);
+                var tile = Level.TileManager.GetTile(data.Position);
                 var specializationObject = Level.ObjectPools.BlackHoles.Obtain(tile.gameObject);
                 var specialization = specializationObject.GetComponent<BlackHole>();
                 tile.Specialization = specialization;

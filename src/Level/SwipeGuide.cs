@@ -82,13 +82,12 @@ namespace Scripts.Level
             {
                 _invalidTile = invalidTile;
                 _invalidDirection = invalidDirection;
-                var start = invalidTile;
-                var destTile = Level.TileManager.GetTile(start.Position.Translate(invalidDirection).Translate(invalidDirection));
+                var destTile = Level.TileManager.GetTile(invalidTile.Position.Translate(invalidDirection).Translate(invalidDirection));
 
                 StopAllCoroutines();
                 Hand.SetActive(false);
                 Animate<Vector3>.StopAll<AnimatePosition>(gameObject);
-                StartCoroutine(Animate(start.transform.position, destTile.transform.position));
+                StartCoroutine(Animate(invalidTile.transform.position, destTile.transform.position));
             }
         }
 

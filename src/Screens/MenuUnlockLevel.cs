@@ -123,7 +123,7 @@ namespace Scripts.Screens {
 			}
 			else
 			{
-				levelData = Game.GameData.GetLevelData(new LevelNumber(0, 0));
+				levelData = Game.GameData.GetLevelData(LevelNumber.Tutorial);
 				nextLevelNumber = _levelNumber;
 			}
 			

@@ -26,7 +26,7 @@ namespace Scripts.Data.User
 
             // A new player starts with only the first level unlocked, stored through LevelNumber's
             // string conversion.
-            UnlockedLevels = new List<string> { (string)new LevelNumber(1,1) };
+            UnlockedLevels = new List<string> { new LevelNumber(1,1) };
 
             LevelResults = new List<LevelResult>();
 
