@@ -56,13 +56,13 @@ namespace Scripts
 				// from RenderCamera's pixel rect. Example: a 4:3 screen (1.333) with AspectRatio 2
 				// gives rect height 0.667 and y 0.167.
 				var screenAspect = 1f * Screen.width / Screen.height;
-				var ratio = new Rect();
-				ratio.width = 1; // Only crop height
-				ratio.height = screenAspect / AspectRatio;
-				ratio.x = 0; // Don't crop horizontally
-				ratio.y = (1 - ratio.height) / 2; // Crop vertically from both sides
+				var rect = new Rect();
+				rect.width = 1; // Only crop height
+				rect.height = screenAspect / AspectRatio;
+				rect.x = 0; // Don't crop horizontally
+				rect.y = (1 - rect.height) / 2; // Crop vertically from both sides
 				RenderCamera.aspect = AspectRatio;
-				RenderCamera.rect = ratio;
+				RenderCamera.rect = rect;
 			}
 			
 			// this is our target image the camera will render into

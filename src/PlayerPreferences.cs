@@ -46,13 +46,13 @@ namespace Scripts
 				return string.Empty;
 			}
 
-			string cryptedPlayerPrefsValue = PlayerPrefs.GetString(encodedKey);
+			string base64 = PlayerPrefs.GetString(encodedKey);
 
 			// Decode from base 64
-			string base64 = Encoding.UTF8.GetString(Convert.FromBase64String(cryptedPlayerPrefsValue));
+			string cryptedValue = Encoding.UTF8.GetString(Convert.FromBase64String(base64));
 
 			// Decrypt the value
-			string playerPrefsValue = Xor(_key, base64);
+			string playerPrefsValue = Xor(_key, cryptedValue);
 
 			string validationKey = GenerateMD5(key + _key);
 			string validationHash = GenerateMD5(playerPrefsValue + _key);
@@ -77,8 +77,7 @@ namespace Scripts
 		public static bool HasKey(string key)
 		{
 			var hash = GenerateMD5(key);
-			var hasKey = PlayerPrefs.HasKey(hash);
-			return hasKey;
+			return PlayerPrefs.HasKey(hash);
 		}
 
 		private static string GenerateMD5(string text)
@@ -104,8 +103,7 @@ namespace Scripts
 				xored.Append((char)(input[i] ^ key[i % key.Length]));
 			}
 
-			var result = xored.ToString();
-			return result;
+			return xored.ToString();
 		}
 	}
 }

@@ -235,8 +235,7 @@ namespace Scripts.Managers
 
 		public void Save()
 		{
-			var playerData = JsonUtility.ToJson(_playerData);
-			PlayerPreferences.SetString(PlayerDataKey, playerData, Token);
+			PlayerPreferences.SetString(PlayerDataKey, JsonUtility.ToJson(_playerData), Token);
 		}
 
 		protected void Awake()
@@ -246,18 +245,17 @@ namespace Scripts.Managers
 			{
 				// If the stored value is missing or fails its hash check, an empty string comes
 				// back and the fresh PlayerData above is kept.
-				var playerData = PlayerPreferences.GetString(PlayerDataKey, Token);
-				if (!string.IsNullOrEmpty(playerData))
+				var json = PlayerPreferences.GetString(PlayerDataKey, Token);
+				if (!string.IsNullOrEmpty(json))
 				{
-					_playerData = JsonUtility.FromJson<PlayerData>(playerData);
+					_playerData = JsonUtility.FromJson<PlayerData>(json);
 				}
 			}
 			finally
 			{
 				// Runs in finally so the unlocked set is rebuilt and saved even when reading or
 				// parsing throws.
-				var unlockedLevels = _playerData.UnlockedLevels.Select(x => (LevelNumber)x).ToList();
-				UnlockedLevels = new HashSet<LevelNumber>(unlockedLevels);
+				UnlockedLevels = new HashSet<LevelNumber>(_playerData.UnlockedLevels.Select(x => (LevelNumber)x));
 
 				foreach (var levelResult in _playerData.LevelResults)
 				{

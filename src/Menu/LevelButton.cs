@@ -73,9 +73,9 @@ namespace Scripts.Menu
 					break;
 			}
 
-			var starsSprite = Stars.GetComponent<SpriteRenderer>();
+			var starsRenderer = Stars.GetComponent<SpriteRenderer>();
 			// StarsSprites is indexed by star count, so it needs an entry for zero stars.
-			starsSprite.sprite = StarsSprites[StarsCount];
+			starsRenderer.sprite = StarsSprites[StarsCount];
 		}
 	}
 }

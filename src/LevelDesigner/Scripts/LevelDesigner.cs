@@ -273,8 +273,8 @@ namespace LevelDesigner.Scripts
             // Only toggle tiles carry a hint; any other tile is ignored.
             if (tile == null || tile.Specialization == null || !(tile.Specialization is TileSpecializations.Toggle)) return;
 
-            var t = (TileSpecializations.Toggle) tile.Specialization;
-            t.Hint = hint;
+            var toggle = (TileSpecializations.Toggle) tile.Specialization;
+            toggle.Hint = hint;
         }
 
         /// <summary>
@@ -492,7 +492,7 @@ namespace LevelDesigner.Scripts
             var level = new LevelData
             {
                 Name = "Level 0:0",
-                LevelNumber = (string) levelNumber,
+                LevelNumber = levelNumber,
                 Rows = 19,
                 Columns = 13,
                 CanSplit = true,
@@ -551,9 +551,9 @@ namespace LevelDesigner.Scripts
         {
             // Covers the 7 by 9 grid from LevelSize plus eight further positions listed below.
             var size = new LevelSize {Columns = 7, Rows = 9};
-            var extraPositions = size.ToList();
+            var positions = size.ToList();
 
-            extraPositions.AddRange(new List<TilePosition>
+            positions.AddRange(new List<TilePosition>
             {
                 new TilePosition(-3, -6),
                 new TilePosition(-1, -5),
@@ -565,7 +565,7 @@ namespace LevelDesigner.Scripts
                 new TilePosition(3, 6)
             });
 
-            foreach (var position in extraPositions)
+            foreach (var position in positions)
             {
                 // Positions with no tile, or tiles that already have a specialization, are
                 // skipped, so loaded specializations are never replaced.
@@ -595,7 +595,7 @@ namespace LevelDesigner.Scripts
                 Name = level.Name,
                 MaxTime = level.MaxTime,
                 MaxScore = level.MaxScore,
-                LevelNumber = (string) level.LevelNumber,
+                LevelNumber = level.LevelNumber,
                 Columns = level.Size.Columns,
                 Rows = level.Size.Rows,
                 CanRedirect = actions.CanRedirect,
@@ -611,15 +611,13 @@ namespace LevelDesigner.Scripts
                 var edges = tile.Edges;
                 // Only edges returned by GetDowns are written. Current and solved states are saved
                 // separately, so an edge can appear in Edges, EdgesFinal, both or neither.
-                var filledEdges = edges.GetDowns();
-
-                foreach (var edge in filledEdges)
+                foreach (var edge in edges.GetDowns())
                 {
                     if (edge.State.IsActive)
                     {
                         var edgeData = new EdgeData
                         {
-                            Position = (string) tile.Position,
+                            Position = tile.Position,
                             Color = edge.State.Color.ToHex(),
                             Direction = edge.Direction
                         };
@@ -630,7 +628,7 @@ namespace LevelDesigner.Scripts
                     {
                         var edgeData = new EdgeData
                         {
-                            Position = (string) tile.Position,
+                            Position = tile.Position,
                             Color = edge.FinalState.Color.ToHex(),
                             Direction = edge.Direction
                         };
@@ -652,14 +650,14 @@ namespace LevelDesigner.Scripts
 
                     if (toggle != null)
                     {
-                        var toggleData = new ToggleData {Position = (string) tile.Position, Hint = toggle.Hint};
+                        var toggleData = new ToggleData {Position = tile.Position, Hint = toggle.Hint};
                         data.Toggles.Add(toggleData);
                     } 
                     else if (colorSource != null)
                     {
                         var sourceData = new ColorSourceData
                         {
-                            Position = (string) tile.Position, Color = colorSource.Color.ToHex(),
+                            Position = tile.Position, Color = colorSource.Color.ToHex(),
                             Direction = colorSource.Direction
                         };
                         data.ColorSources.Add(sourceData);
@@ -668,7 +666,7 @@ namespace LevelDesigner.Scripts
                     {
                         var targetData = new ColorTargetData
                         {
-                            Position = (string) tile.Position, Color = colorTarget.Color.ToHex(),
+                            Position = tile.Position, Color = colorTarget.Color.ToHex(),
                             IsRequired = colorTarget.IsRequired
                         };
                         data.ColorTargets.Add(targetData);
@@ -677,7 +675,7 @@ namespace LevelDesigner.Scripts
                     {
                         var invertData = new InvertData
                         {
-                            Position = (string) tile.Position
+                            Position = tile.Position
                         };
                         data.Inverts.Add(invertData);
                     }
@@ -685,7 +683,7 @@ namespace LevelDesigner.Scripts
                     {
                         var blackHoleData = new BlackHoleData
                         {
-                            Position = (string) tile.Position
+                            Position = tile.Position
                         };
                         data.BlackHoles.Add(blackHoleData);
                     }
